@@ -1,0 +1,31 @@
+using DorleNex.Shared.API.Logic;
+using DorleNex.Shared.DTO.Interfaces;
+using DorleNex.Shared.DTO.Functions.Collections;
+using DorleNex.Shared.Providers;
+using Newtonsoft.Json;
+using DorleNex.Shared.DTO.Results;
+
+namespace DorleNex.Shared.API.Logic
+{
+    internal class CapabilityApi : Interfaces.Capability.ICapabilityApi
+    {
+        readonly ICapabilityProvider CapabilityProvider;
+
+        public CapabilityApi(ICapabilityProvider capabilityProvider)
+        {
+            CapabilityProvider = capabilityProvider;
+        }
+
+        public void HandleGetSupportedFunctions(IAMFFunctionDelegate handler, AMFParameterValueCollection parameters)
+        {
+            // execute and return 
+            var results = this.CapabilityProvider.GetSupportedFunctions();
+            var result = new ActionResult
+            {
+                JSCallBackName = parameters.JSCallBackName
+            };
+            result.JSCallBackDataItems.Add(JsonConvert.SerializeObject(results));
+            handler.DidCompleteFunction(result);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DorleNex.Shared.Logging
+{
+	public enum LogLevel { Information, Verbose }
+
+	public interface ILogProvider
+	{
+		void Log(string logString, LogLevel logLevel = LogLevel.Verbose);
+	}
+}

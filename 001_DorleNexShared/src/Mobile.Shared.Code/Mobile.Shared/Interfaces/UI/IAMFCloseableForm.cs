@@ -1,0 +1,9 @@
+using System;
+
+namespace DorleNex.Shared.Interfaces.UI
+{
+	public interface IAMFCloseableForm
+	{
+		Action OnClose { get; set; }
+	}
+}

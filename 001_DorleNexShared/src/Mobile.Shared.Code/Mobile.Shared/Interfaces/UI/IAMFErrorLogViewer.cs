@@ -1,0 +1,9 @@
+namespace DorleNex.Shared.Interfaces.UI
+{
+	public interface IAMFErrorLogViewer : IAMFNativeForm
+	{
+		bool IsVisible { get; set; }
+
+		void ReloadData();
+	}
+}

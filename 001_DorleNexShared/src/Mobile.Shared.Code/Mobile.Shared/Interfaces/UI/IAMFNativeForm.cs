@@ -1,0 +1,7 @@
+namespace DorleNex.Shared.Interfaces.UI
+{
+	public interface IAMFNativeForm
+	{
+		string Title { get; set; }
+	}
+}

@@ -1,0 +1,4 @@
+namespace DorleNex.Shared.Models
+{
+	public enum AMFMenuItemType { View, Action, Section, Blank, Option }
+}

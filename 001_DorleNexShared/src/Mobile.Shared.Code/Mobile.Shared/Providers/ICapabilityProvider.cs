@@ -1,0 +1,7 @@
+namespace DorleNex.Shared.Providers
+{
+	public interface ICapabilityProvider
+	{
+		string[] GetSupportedFunctions();
+	}
+}

@@ -1,0 +1,8 @@
+namespace DorleNex.Shared.Resources
+{
+	public enum ImageSetColor
+	{
+		Gray,
+		White
+	}
+}

@@ -1,0 +1,4 @@
+namespace DorleNex.Shared.Resources
+{
+	public delegate void ResourcesUpdatedDelegete(object sender);
+}

@@ -1,0 +1,7 @@
+namespace DorleNex.Shared.SharedUI.Models
+{
+	public enum AMFMenuFlattenMode
+	{
+		None, Standard
+	}
+}

@@ -1,0 +1,10 @@
+namespace DorleNex.Shared._Interfaces.Network
+{
+	public interface IConnectivity
+	{
+		/// <summary>
+		/// Determines whether this instance is connected.
+		/// </summary>
+		bool IsConnected();
+	}
+}

@@ -1,0 +1,7 @@
+namespace DorleNex.Shared.DTO.Network
+{    
+    public class NetworkFault
+    {
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DorleNex.Shared.DTO.Requests
+{    
+    public class AuthenticateTicketRequest
+    {        
+        public string Ticket { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using WelteFen.Implementation.Dependencies;
+
+namespace WelteFen
+{
+    public static class AMFApp
+    {
+        public static AndroidSimpleInjectorContainer Container { get; set; }
+    }
+}

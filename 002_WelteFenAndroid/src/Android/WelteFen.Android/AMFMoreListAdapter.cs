@@ -1,0 +1,296 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Text.Method;
+using Android.Views;
+using Android.Widget;
+using DorleNex.AndroidControls;
+using DorleNex.Shared.Models;
+using DorleNex.Shared.Providers;
+using DorleNex.Shared.UI;
+using DorleNex.Shared.ViewModels.Core;
+using AndroidX.Core.Content;
+
+namespace WelteFen
+{
+	public class AMFMoreListAdapter : BaseAdapter
+	{
+		readonly Activity m_Context;
+
+		public AMFMoreListAdapter(Activity aContext)
+		{
+            IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.ctor() : Start", DorleNex.Shared.Logging.LogLevel.Trace);
+			try
+			{
+				m_Context = aContext;
+			}
+			finally
+			{
+				IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.ctor() : End", DorleNex.Shared.Logging.LogLevel.Trace);
+			}
+
+		}
+
+		public void UpdateSelectedItem(AMFMenuItem item)
+		{
+            IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.UpdateSelectedItem() : Start", DorleNex.Shared.Logging.LogLevel.Trace);
+			try
+			{
+				((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).UpdateSelectedItem(item);
+			}
+			finally
+			{
+				NotifyDataSetChanged();
+				IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.UpdateSelectedItem() : End", DorleNex.Shared.Logging.LogLevel.Trace);
+			}
+		}
+
+
+		public override Java.Lang.Object GetItem(int position)
+		{
+			return position;
+		}
+
+		public override long GetItemId(int position)
+		{
+			return position;
+		}
+
+		public override View GetView(int position, View convertView, ViewGroup parent)
+		{
+			AMFMenuItem i = ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems[position];
+			
+			LinearLayout v;
+			if(i.ItemType == AMFMenuItemType.Title)
+			{
+
+				v = (convertView ?? m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreHeaderRow, parent, false)) as LinearLayout;
+				if(v.FindViewById(Resource.Id.AMFMore_RowIconImage) != null)
+				{
+					v = m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreHeaderRow, parent, false) as LinearLayout;
+				}
+			}
+			else
+			{
+				v = (convertView ?? m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreRow, parent, false)) as LinearLayout;
+				if (v.FindViewById(Resource.Id.AMFMore_RowIconImage) == null)
+				{
+					v = m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreRow, parent, false) as LinearLayout;
+				}
+			}
+
+			TextView titleLabel = v.FindViewById(Resource.Id.AMFMore_RowTitle) as TextView;
+			TextView subTitleLabel = v.FindViewById(Resource.Id.AMFMore_RowSubTitle) as TextView;
+
+			string menuTitle = i.ItemType == AMFMenuItemType.Title ? i.Title.ToUpper() : i.Title;
+			titleLabel.SetText(menuTitle, TextView.BufferType.Normal);
+
+			// subtitle could be visible - or not
+			if (subTitleLabel != null)
+			{
+				if(i.IsSubItem)
+				{
+					// subitems NEVER have subtitles
+					subTitleLabel.Visibility = ViewStates.Gone;
+				}
+				else
+				{
+					subTitleLabel.Visibility = (String.IsNullOrWhiteSpace(i.SubTitle)) ? ViewStates.Gone : ViewStates.Visible;
+					subTitleLabel.SetText(i.SubTitle, TextView.BufferType.Normal);
+				}
+			}
+
+			Android.Graphics.Color defaultColor = new Android.Graphics.Color(ContextCompat.GetColor(m_Context, Resource.Color.AMF_TextLight));
+			Android.Graphics.Color subItemColor = new Color(ContextCompat.GetColor(m_Context, Resource.Color.AMF_MenuSubItemColor));
+			Android.Graphics.Color selColor = new Color(ContextCompat.GetColor(m_Context, Resource.Color.AMF_BlueHighlightColor));
+
+			BadgeView badge = v.FindViewById(Resource.Id.AMFMore_RowBadge) as BadgeView;
+
+            if(badge != null)
+            {
+				if (i.BadgeCount < 1)
+				{
+					badge.Visibility = ViewStates.Gone;
+				}
+				else
+				{
+					badge.Visibility = ViewStates.Visible;
+					badge.Text = i.BadgeCount.ToString();
+				}
+			}
+
+			ImageView accessoryImage = v.FindViewById(Resource.Id.AMFMore_RowDisclosure) as ImageView;
+
+			ViewStates accessoryVisibility = ViewStates.Gone;
+			LinearLayout.LayoutParams layout = (LinearLayout.LayoutParams)titleLabel.LayoutParameters;
+			layout.SetMargins(0,0,0,0);
+
+			// clear the existing events for the accessory
+			if (i is AMFMenuInstanceContentItem)
+			{
+				// as this is one row - handle it all here
+				View divider = v.FindViewById<View>(Resource.Id.AMFMore_RowDivider);
+				// ensure top divider is hidden if no subitem
+				divider.LayoutParameters.Height = 0;
+
+				// set the background of the label for subitem
+				v.SetBackgroundColor(i.IsSubItem ? subItemColor: defaultColor);
+
+				ImageView itemImage = v.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
+	
+				// the parent item view MAY have a disclosure triangle
+				if (accessoryImage != null)
+				{
+					accessoryImage.Click -= HandleExpandCollapseClick;
+				}
+
+				ViewStates imageVisibility = ViewStates.Visible;
+				AMFMenuInstanceContentItem instance = i as AMFMenuInstanceContentItem; ;
+                if (instance.IsSubItem)
+                {
+					imageVisibility = ViewStates.Gone;
+
+					// special case for root sub item - title it from subtitle
+					titleLabel.SetText(instance.SubTitle, TextView.BufferType.Normal);
+
+					divider.LayoutParameters.Height = 1;
+
+					float density = m_Context.Resources.DisplayMetrics.Density;
+					layout.SetMargins((int)(32f * density + 0.5f), 0, 0, 0);
+				}
+				else
+				{
+					// this is a root item - setup the expand / collapse for it
+					if (instance.SubItems.Count > 1 && accessoryImage != null)
+					{
+						accessoryVisibility = ViewStates.Visible;
+						int imageId = instance.IsExpanded ? 2131165322 : 2131165320;
+						accessoryImage.SetImageResource(imageId);
+					}
+				}
+
+                if (itemImage != null)
+                {
+					if (!String.IsNullOrWhiteSpace(i.IconID) && imageVisibility == ViewStates.Visible)
+					{
+						itemImage.SetImageBitmap(Helpers.AndroidImageHelper.ImageForKey(i.IconID, DorleNex.Shared.Resources.ImageSetColor.White));
+					}
+					itemImage.Visibility = imageVisibility;
+				}
+
+				if(accessoryImage != null)
+				{
+					accessoryImage.Visibility = accessoryVisibility;
+					accessoryImage.Tag = position.ToString();
+					accessoryImage.Click += HandleExpandCollapseClick;
+				}
+			}
+			else if (i.ItemType != AMFMenuItemType.Title && i.ItemType != AMFMenuItemType.Subtitle)
+			{
+				// top divider is hidden
+				View divider = v.FindViewById<View>(Resource.Id.AMFMore_RowDivider);
+				divider.LayoutParameters.Height = 0;
+
+				v.SetBackgroundColor(i.IsSubItem ? subItemColor : defaultColor);
+
+				ImageView itemImage = v.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
+				if (itemImage != null)
+				{
+					if (!String.IsNullOrWhiteSpace(i.IconID))
+					{
+						itemImage.Visibility = ViewStates.Visible;
+						itemImage.SetImageBitmap(Helpers.AndroidImageHelper.ImageForKey(i.IconID, DorleNex.Shared.Resources.ImageSetColor.White));
+					}
+					else
+					{
+						// Collapsing a view leaves no place for the text to line up depending on other things visible on the line so untidy.
+						itemImage.Visibility = (ViewStates.Invisible);	//keep the icon area clear for alignment
+					}
+				}
+
+				// subitems can't expand or collapse
+				if (accessoryImage != null)
+				{
+					accessoryImage.Visibility = accessoryVisibility;
+				}
+			}
+
+			titleLabel.LayoutParameters = layout;
+
+			if (i.IsSelected)
+			{
+				v.SetBackgroundColor(selColor);
+
+				if(accessoryImage != null)
+					accessoryImage.SetBackgroundColor(selColor);
+			}
+			else
+			{
+				if(accessoryImage != null)
+					accessoryImage.SetBackgroundColor(i.IsSubItem ? subItemColor : defaultColor);
+			}
+
+			return v;
+		}
+
+
+		/// <summary>
+		/// Handles the expand collapse click.
+		/// </summary>
+		/// <param name='sender'>
+		/// The disclosure image that was tapped.
+		/// </param>
+		/// <param name='e'>
+		/// The event arguments.
+		/// </param>
+		private void HandleExpandCollapseClick(object sender, EventArgs e)
+		{
+            IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.HandleExpandCollapseClick : Start", DorleNex.Shared.Logging.LogLevel.Trace);
+			try
+			{
+
+				ImageView accessoryView = sender as ImageView;
+				var index = accessoryView.Tag;
+				AMFMenuItem item = ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems[int.Parse(index.ToString())];
+				if (item != null && item is AMFMenuInstanceContentItem)
+				{
+					((AMFMenuInstanceContentItem)item).IsExpanded = !((AMFMenuInstanceContentItem)item).IsExpanded;
+				}
+				RefreshMenu();
+			}
+			finally
+			{
+				IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.HandleExpandCollapseClick : End", DorleNex.Shared.Logging.LogLevel.Trace);
+			}
+		}
+
+		public override int Count
+		{
+			get
+			{
+				if(((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel) != null)
+				{
+					return ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems.Count;
+				}
+				return 0;
+			}
+		}
+
+		public void RefreshMenu()
+		{
+            IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.RefreshMenu() : Start", DorleNex.Shared.Logging.LogLevel.Trace);
+			try
+			{
+				((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).RefreshViewModelWithMenuData();
+			}
+			finally
+			{
+				NotifyDataSetChanged();
+				IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.RefreshMenu() : End", DorleNex.Shared.Logging.LogLevel.Trace);
+            }
+		}
+	}
+}

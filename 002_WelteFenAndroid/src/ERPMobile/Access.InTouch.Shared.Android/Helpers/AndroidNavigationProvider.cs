@@ -1,0 +1,18 @@
+using DorleNex.Shared.Providers;
+using DorleNex.Shared.Helpers;
+using DorleNex.Shared.ViewModels.Screens;
+
+using WelteFen.Implementation.Dependencies;
+
+using DorleNex.Shared.Interfaces.UI;
+
+namespace WelteFen.Helpers
+{
+    public class AndroidNavigationProvider : NavigationProvider
+    {
+        public AndroidNavigationProvider()
+        {
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace WelteFen
+{
+    public interface IAMFAndroidNativeForm : DorleNex.Shared.Interfaces.UI.IAMFNativeForm
+    {
+        Android.Views.View RightButton { get;  }
+    }
+}

@@ -1,0 +1,8 @@
+namespace WelteFen.Intefaces
+{
+    public interface IAMFFragment
+    {
+        void GoBack();
+        string Title { get; set; }        
+    }
+}
