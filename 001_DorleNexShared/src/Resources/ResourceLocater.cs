@@ -12,7 +12,6 @@ using System.Linq;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.Resources.Data.Collections;
 using DorleNex.Shared.Resources.Data;
-using DorleNex.Shared.Resources.Delegates;
 
 namespace DorleNex.Shared.Resources
 {

@@ -86,7 +86,7 @@ namespace DorleNex.Shared.Control
         { return Users[Email] != null; }
         public IUser Create(String Email)
         {
-            IUser result = new User { UserID = Guid.NewGuid(), Email = Email };
+            User result = new User { UserID = Guid.NewGuid(), Email = Email };
             Users.Add(result);
             return result;
         }

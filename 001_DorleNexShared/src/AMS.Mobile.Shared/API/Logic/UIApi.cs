@@ -4,7 +4,6 @@ using DorleNex.Shared.API.Logic;
 using DorleNex.Shared.DTO.Interfaces;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.DTO.Functions.Collections;
-using DorleNex.Shared.DTO.Helpers;
 using DorleNex.Shared.DTO.UI;
 using DorleNex.Shared.DTO.Functions;
 using DorleNex.Shared.Delegates;

@@ -5,7 +5,6 @@ using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Information;
 using DorleNex.Shared.DTO.Menu;
 using DorleNex.Shared.DTO.Results;
-using DorleNex.Shared.Extensions.Generic;
 using DorleNex.Shared.Interfaces.UI;
 using DorleNex.Shared.Logging;
 using DorleNex.Shared.Messaging;
@@ -15,7 +14,6 @@ using DorleNex.Shared.Security;
 using DorleNex.Shared.SharedUI.Models;
 using DorleNex.Shared.UI;
 using DorleNex.Shared.ViewModels.Core;
-using DorleNex.Shared.ViewObjects.UI;
 
 namespace DorleNex.Shared.ViewModels.Menu
 {

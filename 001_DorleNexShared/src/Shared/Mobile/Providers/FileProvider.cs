@@ -11,7 +11,6 @@ using DorleNex.Shared.Helpers;
 using DorleNex.Shared.Interfaces;
 using DorleNex.Shared.Logging;
 using DorleNex.Shared.Network;
-using DorleNex.Shared.RestshrpResponses;
 using System;
 using System.Collections.Generic;
 using System.IO;

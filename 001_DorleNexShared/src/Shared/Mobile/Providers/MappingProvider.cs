@@ -1,5 +1,6 @@
 using DorleNex.Shared.DTO.Functions;
 using DorleNex.Shared.DTO.Functions.Collections;
+using DorleNex.Shared.DTO.Interfaces;
 using DorleNex.Shared.Interfaces;
 
 namespace DorleNex.Shared.Providers

@@ -170,7 +170,7 @@ namespace DorleNex.Shared.ViewModels.Security
                 result = await IocContainer
                     .Current
                     .NetworkClient
-                    .LoginAsync(_securityControl.CurrentUser.SecurityTicket);
+                    .LoginAsync(_securityControl.CurrentUser.SecurityTicket, System.Threading.CancellationToken.None);
             }
 
             // Handle Errors
@@ -219,7 +219,7 @@ namespace DorleNex.Shared.ViewModels.Security
                 {
                     Username = item.EmailAddress;
 
-                    user = new User
+                    user = new DorleNex.Shared.Security.User
                     {
                         UserID = acid,
                         Email = item.EmailAddress,
@@ -252,7 +252,7 @@ namespace DorleNex.Shared.ViewModels.Security
                 result = await IocContainer
                 .Current
                 .NetworkClient
-                .LoginAsync(user.SecurityTicket);
+                .LoginAsync(user.SecurityTicket, System.Threading.CancellationToken.None);
             }
 
             // Handle Errors

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace DorleNex.Shared.ViewModels.Core
 {
-    using DorleNex.Shared.Translations;
     using DorleNex.Shared.UI;
     using DorleNex.Shared.Models;
     using DorleNex.Shared.SharedUI.Models;

@@ -1,4 +1,3 @@
-using DorleNex.Shared.API.Functions.Mapping;
 using DorleNex.Shared.API.Logic;
 using DorleNex.Shared.DTO.Functions;
 using DorleNex.Shared.DTO.Interfaces;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using DorleNex.Shared.API.Classes;
 using DorleNex.Shared.API.Logic;
 using DorleNex.Shared.DTO;
 using DorleNex.Shared.DTO.Functions;
 using DorleNex.Shared.DTO.Functions.Collections;
 using DorleNex.Shared.DTO.Interfaces;
-using DorleNex.Shared.Exceptions;
 using DorleNex.Shared.Helpers;
 using DorleNex.Shared.Providers;
 using RestSharp;

@@ -1,6 +1,6 @@
 namespace DorleNex.Shared.Logging
 {
-	public enum LogLevel { Information, Verbose }
+	public enum LogLevel { Information, Verbose, Debug, Trace, Diagnostic, Error, Info = Information, VERBOSE = Verbose, DEBUG = Debug }
 
 	public interface ILogProvider
 	{

@@ -1,0 +1,7 @@
+namespace DorleNex.Shared.Bootstrapping
+{
+    public interface IContainer
+    {
+        T Get<T>() where T : class;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading;
+
+namespace DorleNex.Shared.Control
+{
+    public interface IThreadingControl
+    {
+        CancellationToken SharedCancelToken { get; }
+        void CancelTasks();
+    }
+}

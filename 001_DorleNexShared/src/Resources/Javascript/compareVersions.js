@@ -1,0 +1,1 @@
+// Placeholder: the harness script compareVersions is not part of this repository.

@@ -1,0 +1,1 @@
+// Placeholder: the harness script harnessIsCompatible is not part of this repository.

@@ -1,0 +1,1 @@
+// Placeholder: the harness script serializeObject is not part of this repository.
