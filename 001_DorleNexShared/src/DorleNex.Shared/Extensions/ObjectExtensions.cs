@@ -26,6 +26,15 @@ namespace DorleNex.Shared.Extensions
         {
             return (T)Convert.ChangeType(value, typeof(T));
         }
+
+        /// <summary>
+        /// Runs the action on the item, if there is one.
+        /// </summary>
+        public static void Do<T>(this T item, Action<T> action) where T : class
+        {
+            if (item != null)
+                action(item);
+        }
         #endregion
     }
 }

@@ -10,20 +10,17 @@ using Android.OS;
 using Android.Views;
 using WelteFen.UI.Fragments;
 using WelteFen.UI.Views;
-using DorleNex.Shared.Enums;
-using DorleNex.Shared.Interfaces.Data;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.Providers;
-using Android.Text.Format;
 using Android.Content.PM;
 using DorleNex.Shared.Logging;
 using Android.Util;
-using DorleNex.Shared.Interfaces.Navigation;
 using Xamarin.Forms;
 using DorleNex.Shared.Interfaces.UI;
 
 namespace WelteFen.UI.Activities
 {
+    [Activity(Label = "@string/app_name", Theme = "@style/AccessTheme", ScreenOrientation = ScreenOrientation.Portrait, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.KeyboardHidden | ConfigChanges.ScreenSize)]
     public class AMFMainContentActivity : AMFActivity, DorleNex.Shared.Interfaces.Menu.IAMFNavigationController
     {
         protected const string FormTag = @"AMFMainContentActivity";
@@ -507,7 +504,7 @@ namespace WelteFen.UI.Activities
 
 
                 getRightButtonArea().RemoveAllViews();
-                if (newFragment is WelteFen.UI.Activities.IAMFAndroidNativeForm)
+                if (newFragment is IAMFAndroidNativeForm)
                 {
                     IAMFAndroidNativeForm NativeFragment = newFragment as IAMFAndroidNativeForm;
 

@@ -9,7 +9,6 @@ using Android.OS;
 using Android.Webkit;
 using Android.Widget;
 
-using Javax.Security.Auth;
 
 using Xamarin.Forms;
 
@@ -17,7 +16,6 @@ using DorleNex.Shared.DTO.UI;
 using DorleNex.Shared.Helpers;
 using DorleNex.Shared.Providers;
 
-using AMFApp.Droid;
 using WelteFen.UI.Activities;
 
 using AndroidX.Core.Content;
@@ -109,7 +107,7 @@ namespace WelteFen.Helpers
             }
             else
             {
-                var uri = FileProvider.GetUriForFile(AMFApp.Container.Get<IUIProvider>().CurrentContext as Android.App.Activity,
+                var uri = AndroidX.Core.Content.FileProvider.GetUriForFile(AMFApp.Container.Get<IUIProvider>().CurrentContext as Android.App.Activity,
                     "com.melrivo.erpmobile.fileprovider", file2);
                 intent.SetDataAndType(uri, type);
                 intent.AddFlags(ActivityFlags.GrantReadUriPermission);

@@ -1,6 +1,5 @@
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.Helpers;
-using DorleNex.Shared.ViewModels.Screens;
 
 using WelteFen.Implementation.Dependencies;
 

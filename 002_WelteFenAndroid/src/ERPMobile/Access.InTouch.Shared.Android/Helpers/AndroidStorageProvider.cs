@@ -14,6 +14,11 @@ namespace WelteFen.Helpers
 
         static IsolatedStorageFile IsolatedStorage => m_IsoStorage ?? (m_IsoStorage = IsolatedStorageFile.GetUserStoreForApplication());
 
+        // Isolated storage keeps no database: there is none to create or delete.
+        public override void CreateDb() { }
+
+        public override void DeleteDb() { }
+
         public override void SaveString(string filename, string data)
         {
             using (var file = IsolatedStorage.OpenFile(filename, FileMode.Create))

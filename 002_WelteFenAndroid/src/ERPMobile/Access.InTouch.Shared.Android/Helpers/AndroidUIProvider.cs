@@ -18,12 +18,10 @@ using DorleNex.Shared.Interfaces.UI;
 using DorleNex.Shared.Messaging;
 using DorleNex.Shared.Providers;
 
-using AMFApp.Droid;
 
 using WelteFen.UI.Fragments;
 using WelteFen.UI.Fragments.Settings;
 
-using Plugin.CurrentActivity;
 
 using AndroidHUD;
 using DorleNex.AndroidControls.Views;

@@ -5,10 +5,8 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using DorleNex.Shared.Interfaces.Data;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.Logging;
-using AMF.Controls.Droid;
 using System;
 
 #endregion

@@ -5,7 +5,6 @@ using Android.Graphics;
 using Android.OS;
 using AndroidX.Browser.CustomTabs;
 
-using DorleNex.FormsApp.Helpers;
 using Android.Net;
 using DorleNex.Shared.DTO;
 using DorleNex.Shared.Providers;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.IO;
 using System.Diagnostics;
-using System.Drawing.Printing;
 
 using Android.App;
 using Android.OS;
@@ -10,18 +9,15 @@ using Android.Widget;
 using Android.Views;
 using Android.Util;
 
-using DorleNex.Shared.Api.StandardFunctions;
 using DorleNex.Shared.Constants;
 using DorleNex.Shared.Interfaces.UI;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.ViewModels.Files;
-using DorleNex.Shared.Resources.Strings;
 using DorleNex.Shared.Files;
 using DorleNex.Shared.DTO.Enums;
 
 using WelteFen.Helpers;
 using Android.Graphics;
-using AMF_AndroidControls;
 using WelteFen.Intefaces;
 
 namespace WelteFen.UI.Fragments
@@ -222,7 +218,7 @@ namespace WelteFen.UI.Fragments
 				{
 					if (ViewModel.BrowseMode == FileBrowserMode.Save)
 					{
-						ViewModel.SelectFile(this, item.Path);
+						ViewModel.SelectFile(this, item.Path, item.Name);
 					}
 					else
 					{

@@ -6,7 +6,7 @@ using Android.Views;
 using Android.Widget;
 using Android.Webkit;
 
-using DorleNex.Shared.Api.StandardFunctions;
+using DorleNex.Shared.Api;
 using DorleNex.Shared.Constants;
 using DorleNex.Shared.Interfaces.UI;
 using DorleNex.Shared.Providers;

@@ -5,36 +5,26 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Android.Views.Animations;
 using Android.Graphics;
 using Android.Content.Res;
-using Android.Preferences;
 
-using DorleNex.Shared.Configuration;
-using DorleNex.Shared.UI.Controls;
-using DorleNex.Shared.Data.RM;
-using DorleNex.Shared.UI.Platforms.Android.Resources.Converters;
 using Android.Webkit;
 using Microsoft.AppCenter.Crashes;
 using AndroidX.Browser.CustomTabs;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.Messaging;
 using DorleNex.Shared.Logging;
-using DorleNex.Shared.Messaging.Messages;
 using DorleNex.Shared.Extensions;
 using DorleNex.Shared.ViewModels.Menu;
 using DorleNex.Shared.UI;
 using DorleNex.Shared.Security;
 using DorleNex.Shared.Resources;
 using DorleNex.Shared.Models;
-using DorleNex.Shared.UI.Specialized;
-using DorleNex.Shared.UI.Platforms.Android.Resources.Transformations;
 using PullToRefresharp.Android.Views;
 using DorleNex.Shared.Interfaces.Menu;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.SharedUI.Models;
 using DorleNex.Shared.DTO.Information;
-using AMF_AndroidControls;
 
 namespace WelteFen.UI.Fragments
 {
