@@ -83,7 +83,7 @@ namespace WelteFen.Server
                 t.Order, FeatureOrder = f.Order };
         }
 
-        static string IconUrl(string icon) => $"{Base}/api/v1/mobile/icon?id={Uri.EscapeDataString(icon)}";
+        static string IconUrl(string icon) => $"{Base}/service/api/v1/mobile/icon?id={Uri.EscapeDataString(icon)}";
 
         Task FeatureCounts(HttpContext c)
         {

@@ -106,7 +106,7 @@ namespace WelteFen.UI.Fragments
                     return;
                 }
 
-                m_ViewModel = new MenuViewModel(AMFApp.Container.Get<ILogProvider>(), AMFApp.Container.Get<IServiceBus>(), AMFApp.Container.Get<IHistoryProvider>(), AMFMenuFlattenMode.None);
+                m_ViewModel = new MenuViewModel(AMFApp.Container.Get<ILogProvider>(), AMFApp.Container.Get<IServiceBus>(), AMFApp.Container.Get<IHistoryProvider>(), AMFMenuFlattenMode.Standard);
 
                 View.FindViewById<TextView>(WelteFen.Resource.Id.more_list_title).Do(x => { x.Text = m_ViewModel.Title; });
 

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using WelteFen.Device;
+using Xunit;
+
+// Each phone owns the server's port and the process's HOME: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WelteFen.Tests
+{
+    // A test that starts the app on a new phone with an empty data folder.
+    public abstract class PhoneTest : IDisposable
+    {
+        readonly string m_Data = Path.Combine(Path.GetTempPath(), "weltefen-" + Guid.NewGuid().ToString("N"));
+
+        protected PhoneTest()
+        {
+            Phone = new Phone(m_Data);
+            Screen = Phone.Run("screen");
+        }
+
+        protected Phone Phone { get; }
+
+        // The screen after the last command.
+        protected string Screen { get; private set; }
+
+        protected string Run(string command) => Screen = Phone.Run(command);
+
+        protected string SignIn(string user, string password)
+        {
+            Run("tap btnLogin");
+            return Run($"form username={user} password={password}");
+        }
+
+        public void Dispose()
+        {
+            Phone.Dispose();
+            Directory.Delete(m_Data, true);
+        }
+    }
+}
