@@ -246,7 +246,7 @@ namespace WelteFen
 					};
 					var login = new LoginRequest()
 					{
-						BackChannelExtraParameters = extra,
+						FrontChannelExtraParameters = extra,
 						BrowserDisplayMode = DisplayMode.Visible
 					};
 					identityLoginResult = await oidcClient.LoginAsync(login).ConfigureAwait(true);

@@ -1,0 +1,41 @@
+using System.Linq;
+using Xunit;
+
+namespace WelteFen.Tests
+{
+    public class SignInTests : PhoneTest
+    {
+        [Fact]
+        public void SigningInOpensTheMainScreenWithTheUsersFirstPage()
+        {
+            Assert.Contains("form: POST http://127.0.0.1:18080/connect/authorize", Run("tap btnLogin"));
+
+            SignIn("ada", "ada-pass");
+
+            Assert.StartsWith("activity: AMFMainContentActivity", Screen);
+            Assert.Contains("page: Timesheets Signed in as Ada Lovelace (Acme Ltd)", Screen);
+            Assert.Contains("server: POST /service/api/v1/mobile/registerdevice 200", Screen);
+        }
+
+        [Fact]
+        public void AnAccountWithoutOrganisationIsToldSoAndAskedToSignInAgain()
+        {
+            SignIn("noorg", "noorg-pass");
+            Assert.Contains("dialog: Account Alert", Screen);
+
+            Run("dialog OK");
+
+            Assert.Contains("&prompt=login", Screen.Split('\n').First());
+            Assert.Contains("form: POST", Screen);
+        }
+
+        [Fact]
+        public void TheSeventhTapOnTheVersionSwitchesTheOperationMode()
+        {
+            for (var tap = 1; tap < 7; tap++)
+                Assert.Contains("\"Version: 1.0.0.0\"", Run("tap labelVersion"));
+
+            Assert.Contains("\"Version: 1.0.0.0 PREPROD\"", Run("tap labelVersion"));
+        }
+    }
+}
