@@ -217,20 +217,26 @@ namespace WelteFen.Device
         }
 
         // Waits until the UI queue is idle (nothing due within a second), no page or server request is in progress, and nothing
-        // has happened for 300 ms; at most 20 s.
+        // has happened (nor used the processor) for 300 ms; at most 20 s.
         void Settle()
         {
             m_Busy = null;
             var start = Ui.Now;
             var quiet = Ui.Now;
             var last = Ui.LastActivity;
+            var process = System.Diagnostics.Process.GetCurrentProcess();
+            var cpu = process.TotalProcessorTime;
             while (Ui.Now - quiet < 300)
             {
                 Thread.Sleep(50);
                 var lines = m_Server.TakeLog();
                 lock (m_ServerLog)
                     m_ServerLog.AddRange(lines);
-                if (Ui.Busy || m_Server.InFlight > 0 || lines.Count > 0 || Ui.LastActivity != last)
+                // work off the UI thread (token checks, parsing) uses the processor or waits for a pool thread
+                process.Refresh();
+                var used = (process.TotalProcessorTime - cpu).TotalMilliseconds;
+                cpu = process.TotalProcessorTime;
+                if (Ui.Busy || m_Server.InFlight > 0 || lines.Count > 0 || Ui.LastActivity != last || used > 2 || ThreadPool.PendingWorkItemCount > 0)
                 {
                     quiet = Ui.Now;
                     last = Ui.LastActivity;
