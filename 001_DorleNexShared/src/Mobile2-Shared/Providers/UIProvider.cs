@@ -282,9 +282,11 @@ namespace DorleNex.Shared.Providers
         {
             if(_historyProvider.History.Count != 0)
             {
-                var item = _historyProvider.History[_historyProvider.History.Count-1];
+                var count = _historyProvider.History.Count-1;
+                var item = _historyProvider.History[count];
                 MenuController?.SelectItem(item);
-                _historyProvider.History.Remove(item);
+                // selecting pushed the page we left; drop it with the item
+                _historyProvider.History.RemoveRange(count, _historyProvider.History.Count-count);
             }
         }
 

@@ -47,7 +47,7 @@ namespace DorleNex.Shared.API.Logic
 
         public void HandleDidGoBack(IAMFFunctionDelegate handler, AMFParameterValueCollection parameters)
         {
-            var success = parameters.ValueForParameter("success");
+            var success = parameters.ValueForParameter("handled");
             if (string.IsNullOrWhiteSpace(success))
                 return;
 
