@@ -119,6 +119,10 @@ namespace AndroidHost
             return unchecked((int)uint.Parse(hex, NumberStyles.HexNumber));
         }
 
+        // The name of the app's colour with that value, or its hex.
+        internal static string ColorName(int argb) =>
+            s_Ids.Where(p => p.Key.StartsWith("color/") && s_Values.ContainsKey(p.Key) && Color(p.Value) == argb).Select(p => p.Key.Substring(6)).FirstOrDefault() ?? $"#{argb:X8}";
+
         // A dimension in pixels (density 2).
         internal static float Dimension(int id) => Pixels(Value(id));
 

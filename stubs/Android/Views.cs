@@ -37,7 +37,10 @@ namespace Android.Views
         // A tap on the view.
         internal virtual void PerformClick() => Click?.Invoke(this, EventArgs.Empty);
 
-        public void SetBackgroundColor(Color color) { }
+        // The colour the app set (shown beside a list row).
+        internal int? Background { get; private set; }
+
+        public void SetBackgroundColor(Color color) => Background = color;
         public void SetBackgroundResource(int resid) { }
 
         public bool Post(Action action)

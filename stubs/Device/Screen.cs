@@ -96,7 +96,7 @@ namespace WelteFen.Device
             {
                 list.Layout();
                 for (var i = 0; i < list.ChildCount; i++)
-                    text.AppendLine($"{indent}  row {i}: {Row(list.GetChildAt(i))}" + (list.CheckedItemPosition == i ? " (checked)" : ""));
+                    text.AppendLine($"{indent}  row {i}: {Row(list.GetChildAt(i))}" + (list.CheckedItemPosition == i ? " (checked)" : "") + (list.GetChildAt(i).Background is int bg ? $" (bg {Package.ColorName(bg)})" : ""));
             }
             else if (view is ViewGroup group)
                 for (var i = 0; i < group.ChildCount; i++)

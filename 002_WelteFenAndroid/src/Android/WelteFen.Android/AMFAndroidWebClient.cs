@@ -131,7 +131,7 @@ namespace WelteFen
 			string url = m_View.Url;
 			if (url.Contains("__ticket") == false)
 			{
-				url += SharedMenuViewModel.BuildEntryUrl(url);
+				url = SharedMenuViewModel.BuildEntryUrl(url);
 			}
 
 			return url;

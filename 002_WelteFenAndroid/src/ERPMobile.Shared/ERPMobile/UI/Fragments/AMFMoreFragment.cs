@@ -458,6 +458,11 @@ namespace WelteFen.UI.Fragments
             IocContainer.Current.LogProvider.Log(nameof(AMFMoreFragment) + "." + nameof(HighlightItem) + "() : Start");
             try
             {
+                var item = string.IsNullOrWhiteSpace(FunctionID) ? ViewModel.MenuContainer.FindItemWithUrl(Url) : ViewModel.MenuContainer.FindItem(FunctionID);
+                if (item != null)
+                {
+                    Adapter.UpdateSelectedItem((string.IsNullOrWhiteSpace(InstanceID) ? null : item.FindSubItem(InstanceID)) ?? item);
+                }
             }
             finally
             {
