@@ -165,12 +165,12 @@ namespace AndroidHost
         internal static string Hud;
         internal static string LogPath;
 
-        // A line for the screen; a long one (a script with image data) is cut short.
+        // A line for the screen; a long one (a script with image data) is cut short in the middle.
         internal static void Event(string line)
         {
             line = line.Replace("\r", "").Replace("\n", " ");
-            if (line.Length > 400)
-                line = line.Substring(0, 400) + $"... ({line.Length} chars)";
+            if (line.Length > 500)
+                line = line.Substring(0, 400) + $"... ({line.Length} chars) ..." + line.Substring(line.Length - 100);
             lock (s_Events)
                 s_Events.Add(line);
         }

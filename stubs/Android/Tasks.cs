@@ -87,7 +87,8 @@ namespace AndroidHost
                 case Intent.ActionView:
                     switch (scheme)
                     {
-                        case "http": case "https": return "com.android.chrome";
+                        // Maps opens its own links (a verified app link), the browser the rest.
+                        case "http": case "https": return intent.DataString.Contains("google.com/maps") ? "com.google.android.apps.maps" : "com.android.chrome";
                         case "geo": return "com.google.android.apps.maps";
                         case "tel": return "com.android.dialer";
                         case "mailto": return "com.android.email";

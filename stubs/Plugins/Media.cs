@@ -1,4 +1,5 @@
 // Stand-in for Plugin.Media: the camera and the photo library hand back the file the device was given.
+using System;
 using System.IO;
 using System.Threading.Tasks;
 using Plugin.Media.Abstractions;
@@ -45,10 +46,15 @@ namespace Plugin.Media
 
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Task.FromResult(Take());
 
+        // The app gets its own copy (a photo taken, or a picked one copied to its cache), as on Android.
         static MediaFile Take()
         {
             var path = DeviceState.TakeGivenFile();
-            return path != null && File.Exists(path) ? new MediaFile(path) : null;
+            if (path == null || !File.Exists(path))
+                return null;
+            var copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + Path.GetExtension(path));
+            File.Copy(path, copy);
+            return new MediaFile(copy);
         }
     }
 

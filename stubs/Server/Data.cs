@@ -1,4 +1,4 @@
-// The server stand-ins' data file (data.json): clients, accounts, mobile users, menus (see README).
+// The server stand-ins' data file (data.json): clients, accounts, mobile users, menus, places (see README).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,7 @@ namespace WelteFen.Server
         public Dictionary<string, Tag> Tags;
         public Dictionary<string, Menu> Menus;
         public List<Account> Accounts;
+        public List<Place> Places;
 
         public static Data Load(string file) => JsonSerializer.Deserialize<Data>(File.ReadAllText(file),
             new JsonSerializerOptions { PropertyNameCaseInsensitive = true, IncludeFields = true });
@@ -28,6 +29,7 @@ namespace WelteFen.Server
     sealed class Feature { public string Key, Name, Icon, Group, Application; public int Order; public List<Instance> Instances; }
     sealed class Instance { public string Key, Name; public int? Count; }
     sealed class FeatureError { public string InstanceId, ProviderName, ServiceUrl, Message; }
+    sealed class Place { public string Address; public double Latitude, Longitude; }
     sealed class Actor { public string Sub, Email; }
 
     sealed class Account

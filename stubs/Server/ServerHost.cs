@@ -55,6 +55,7 @@ namespace WelteFen.Server
                 ["GET /service/api/v1/mobile/icon"] = Icon,
                 ["POST /service/api/v1/mobile/collector"] = Collector,
                 ["POST /v1/speech:recognize"] = Speech,
+                ["GET /geocode"] = Geocode,
             };
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions
             {

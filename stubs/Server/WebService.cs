@@ -1,4 +1,4 @@
-// Replacement of the WelteFen web service (tickets, devices, menus, counts, icons, usage), its feature pages and Google's speech API.
+// Replacement of the WelteFen web service (tickets, devices, menus, counts, icons, usage), its feature pages, Google's speech API and the phone's geocoding service.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -169,6 +169,16 @@ namespace WelteFen.Server
             }
             c.Items["note"] = Member(request, "config", "languageCode");
             await Json(c, new { results = new[] { new { alternatives = new[] { new { transcript = text, confidence = 0.92 } } } } });
+        }
+
+        // GET /geocode?address=: the places whose address holds every word of the one asked for.
+        Task Geocode(HttpContext c)
+        {
+            static string[] Words(string s) => s.ToLowerInvariant().Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+            var asked = Words(c.Request.Query["address"].ToString());
+            var found = _data.Places.Where(p => asked.Length > 0 && asked.All(Words(p.Address).Contains)).ToList();
+            c.Items["note"] = found.Count + " found";
+            return Json(c, found.Select(p => new { p.Address, p.Latitude, p.Longitude }));
         }
 
         // GET /features/{key}[/{page}]?instance=&__ticket=...: the page a menu item opens, for the ticket's user.

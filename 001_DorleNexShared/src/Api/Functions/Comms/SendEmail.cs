@@ -14,7 +14,7 @@ namespace DorleNex.Shared.Api.Functions.Comms
 
             Parameters.Add(StandardParameters.CallBackParameter);
             Parameters.Add(new AMFParameterDefinition("to", "Comma separated addresses to send to"));
-            Parameters.Add(new AMFParameterDefinition("cc", "Comma separated addresses to copy to") { IsOptional = true });
+            Parameters.Add(new AMFParameterDefinition("cc", "Comma separated addresses to copy to"));
             Parameters.Add(new AMFParameterDefinition("subject", "The subject"));
             Parameters.Add(new AMFParameterDefinition("body", "The message, base64 encoded"));
             JSCallBackParameters.Add(StandardParameters.JSSuccessParameter);

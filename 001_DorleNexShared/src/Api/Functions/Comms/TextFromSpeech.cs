@@ -15,6 +15,7 @@ namespace DorleNex.Shared.Api.Functions.Comms
             Parameters.Add(StandardParameters.CallBackParameter);
             Parameters.Add(new AMFParameterDefinition("apikey", "The key of the speech service"));
             Parameters.Add(new AMFParameterDefinition("language", "The language spoken, default en-gb") { IsOptional = true });
+            JSCallBackParameters.Add(new AMFParameterDefinition("result", "JSON {Success, Message}: the text heard, or why there is none"));
         }
 
         public TextFromSpeech(string Category) : this()

@@ -11,9 +11,11 @@ namespace DorleNex.Shared.DTO.Enums
 
     public enum MenuVisibility { Open, Closed }
 
-    public enum FileSelectionMode { Files, Folders, Single }
+    // The Android app's file dialog picks one folder (SAVE) in Single mode, which 001 names Folders.
+    public enum FileSelectionMode { Files, Folders, Single = Folders }
 
-    public enum FileBrowserMode { Default, Browse, Save, ModalBrowser }
+    // The file dialog (ModalBrowser) is the browser's Save mode: a tapped file or the SAVE button completes it.
+    public enum FileBrowserMode { Default, Browse, Save, ModalBrowser = Save }
 
     // The Android app names a directory Folder (and FOLDER).
     public enum FSType { File, Directory, Folder = Directory, FOLDER = Directory }

@@ -136,7 +136,7 @@ namespace DorleNex.Shared.DTO.Imaging
             size.Height = ImageHeight;
 
             var landScaped = ImageWidth > ImageHeight ? 0 : 1;
-            var requestLandscape = Width > Height ? 0 : 1;
+            var requestLandscape = Width > Height ? 0 : Width < Height ? 1 : landScaped;
 
             var imageLongest = (landScaped == requestLandscape) ? ImageWidth : ImageHeight;
             var imageShortest = (landScaped == requestLandscape) ? ImageHeight : ImageWidth;
@@ -164,7 +164,7 @@ namespace DorleNex.Shared.DTO.Imaging
                     if (imageLongest > imageShortest)
                     {
                         var proportionScale = imageLongest / this.Longest;
-                        var proportionalShortest = imageLongest / proportionScale;
+                        var proportionalShortest = imageShortest / proportionScale;
                         size.Width = this.Longest;
                         size.Height = proportionalShortest;
                     }

@@ -16,7 +16,7 @@ public static class BitmapExtensions
                     image.Compress(Bitmap.CompressFormat.Png, 100, stream);
                     break;
                 case ImageConversionOutputFormat.JPG:
-                    image.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
+                    image.Compress(Bitmap.CompressFormat.Jpeg, (int)compression, stream);
                     break;
             }
 
