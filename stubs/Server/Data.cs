@@ -27,7 +27,7 @@ namespace WelteFen.Server
     sealed class Menu { public List<Feature> Features = new(); public List<FeatureError> Errors = new(); }
     sealed class Feature { public string Key, Name, Icon, Group, Application; public int Order; public List<Instance> Instances; }
     sealed class Instance { public string Key, Name; public int? Count; }
-    sealed class FeatureError { public string InstanceId, ProviderName, ServiceUrl, Message; }
+    sealed record FeatureError(string InstanceId, string ProviderName, string ServiceUrl, string Message); // properties: the answer serialises them
     sealed class Actor { public string Sub, Email; }
 
     sealed class Account

@@ -11,9 +11,12 @@ namespace DorleNex.Shared.DTO.Enums
 
     public enum MenuVisibility { Open, Closed }
 
-    public enum FileSelectionMode { Files, Folders, Single }
+    // Only Files lists files; the browser's SAVE button asks for Single where the dialogs pass Folders.
+    public enum FileSelectionMode { Files, Folders, Single = Folders }
 
-    public enum FileBrowserMode { Default, Browse, Save, ModalBrowser }
+    // The standard browser has Default, its action popup asks for Browse; the file dialog sets ModalBrowser
+    // where the browser's save and select branches ask for Save.
+    public enum FileBrowserMode { Default, Browse = Default, Save, ModalBrowser = Save }
 
     // The Android app names a directory Folder (and FOLDER).
     public enum FSType { File, Directory, Folder = Directory, FOLDER = Directory }

@@ -227,6 +227,13 @@ namespace DorleNex.Shared.ViewModels.Menu
                     container.Sections.Add(generalSection);
                 }
 
+                var filesItem = new AMFMenuContentItem(this._log);
+                filesItem.Title = "Files";
+                filesItem.Identity = "44fe1e00-fad9-493a-92c6-a49a63b03d45";
+                filesItem.IconID = "folder-close";
+                filesItem.Content = IocContainer.Current.UIProvider.StandardFileBrowser;
+                generalSection.MenuItems.Add(filesItem);
+
                 var settingsItem = new AMFMenuContentItem(this._log);
                 settingsItem.Title = "Settings";
                 settingsItem.Identity = "settings";

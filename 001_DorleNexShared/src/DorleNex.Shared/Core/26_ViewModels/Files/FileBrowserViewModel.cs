@@ -327,9 +327,9 @@ namespace DorleNex.Shared.ViewModels.Files
             email.Body = body;
             var stream =  _fileProvider.LoadFileAsStream(FileItem.Path);
             //Resolve mime type
-            string extension = FileItem.Name.Substring(FileItem.Name.IndexOf("."));
+            string extension = FileItem.Name.Substring(FileItem.Name.LastIndexOf(".") + 1);
             string mimetype = MimeMapCollection.StandardMimeTypes.FindMimeType(extension);
-            email.Attachments.Add(new EmailAttachment(stream, mimetype, FileItem.Name));
+            email.Attachments.Add(new EmailAttachment(stream, mimetype, FileItem.Name, FileItem.Path));
             _commsProvider.SendEmail(email, (EmailResult result) =>
             {
                 if(!result.Success)

@@ -244,6 +244,7 @@ namespace WelteFen.UI.Fragments
 			{
 				PathTextView.Text = new DirectoryInfo(ViewModel.CurrentPath).Name;
 			}
+			ReloadData();
 		}
 
 		private void SetEditMode(bool isEditMode)

@@ -27,7 +27,6 @@ namespace WelteFen.UI.Activities.Core
 
     [Activity(Label = "FormActivity",  
         Theme = "@style/AccessThemeBar",
-        LaunchMode = LaunchMode.SingleTop,
         ScreenOrientation = ScreenOrientation.Portrait,
         ConfigurationChanges = (ConfigChanges.KeyboardHidden | ConfigChanges.ScreenSize | ConfigChanges.Orientation))]
     public class AMFFormActivity : FormsApplicationActivity

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace WelteFen.Tests
+{
+    public class FileBrowserTests : PhoneTest
+    {
+        // The menu's Files item (row 8, in GENERAL), after putting the given files in the app's Files folder.
+        void OpenFiles(params string[] names)
+        {
+            SignIn("ada", "ada-pass");
+            var files = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Files");
+            foreach (var name in names)
+                if (name.EndsWith("/"))
+                    Directory.CreateDirectory(Path.Combine(files, name));
+                else
+                    File.WriteAllText(Path.Combine(files, name), name);
+            Run("tap MainContent_Header_ToggleButton");
+            Run("item list 8");
+        }
+
+        [Fact]
+        public void AFolderIsCreatedRenamedAndDeleted()
+        {
+            OpenFiles();
+            Run("tap createFolderButton");
+            Run("type edit Reports");
+            Assert.Contains("row 0: Reports |", Run("dialog OK"));
+            Run("tap AMFFileItem_AccessoryButton 0");
+            Run("dialog 0");
+            Run("type edit Old");
+            Assert.Contains("row 0: Old |", Run("dialog OK"));
+            Run("hold list 0");
+            Assert.DoesNotContain("row 0:", Run("dialog 0"));
+        }
+
+        [Fact]
+        public void SelectedFilesMoveToTheFolderPickedInTheDialog()
+        {
+            OpenFiles("Archive/", "a.txt");
+            Run("tap selectButton");
+            Run("check list 1");
+            Run("tap moveButton");
+            Assert.Contains("row 0: <AMFMore_RowIconImage:tab_new> | ..", Run("item list 0"));
+            Assert.DoesNotContain("a.txt", Run("tap selectButton"));
+            Assert.Contains("row 1: a.txt |", Run("item list 0"));
+        }
+    }
+}
