@@ -11,11 +11,12 @@ namespace DorleNex.Shared.DTO.Enums
 
     public enum MenuVisibility { Open, Closed }
 
-    // The Android app's file dialog picks one folder (SAVE) in Single mode, which 001 names Folders.
+    // Only Files lists files; the browser's SAVE button asks for Single where the dialogs pass Folders.
     public enum FileSelectionMode { Files, Folders, Single = Folders }
 
-    // The file dialog (ModalBrowser) is the browser's Save mode: a tapped file or the SAVE button completes it.
-    public enum FileBrowserMode { Default, Browse, Save, ModalBrowser = Save }
+    // The standard browser has Default, its action popup asks for Browse; the file dialog sets ModalBrowser
+    // where the browser's save and select branches ask for Save.
+    public enum FileBrowserMode { Default, Browse = Default, Save, ModalBrowser = Save }
 
     // The Android app names a directory Folder (and FOLDER).
     public enum FSType { File, Directory, Folder = Directory, FOLDER = Directory }
