@@ -15,21 +15,26 @@ namespace WelteFen.Server
     public sealed partial class ServerHost
     {
         readonly ConcurrentQueue<JsonElement> _devices = new(), _usage = new();
+        readonly ConcurrentDictionary<string, string> _bound = new();
 
         string NewTicket(Grant g, MobileUser user) =>
             Issue("ticket", new Grant { Account = g.Account, User = user, Expires = DateTime.UtcNow.AddSeconds(g.Account.TicketLifetime) });
 
         Task Refuse(HttpContext c) => Json(c, new { Message = "The ticket is not valid or has expired" }, 401);
 
+        // Each user's ticket is bound to the access token and lives as long as it. The service still knows a token that has
+        // expired and hands back its ticket, expired with it.
         Task MobileUsers(HttpContext c)
         {
-            var g = BearerGrant(c);
-            if (g == null)
-                return Json(c, new { Message = "The access token is missing or has expired" }, 401);
+            var h = c.Request.Headers.Authorization.ToString();
+            var token = h.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? h[7..].Trim() : "";
+            if (!_grants.TryGetValue("access:" + token, out var g))
+                return Json(c, new { Message = "The access token is missing or unknown" }, 401);
             var items = g.Account.MobileUsers.Where(u => u.Organisation != null).Select((u, i) => new
             {
                 Id = u.Id.ToString(), u.EmailAddress, u.FirstName, u.LastName, u.JobTitle, Status = "Active",
-                Ticket = NewTicket(g, u), Default = i == 0, OrganisationUser = new { Organisation = new { Name = u.Organisation } }
+                Ticket = _bound.GetOrAdd(token + u.Id, _ => Issue("ticket", new Grant { Account = g.Account, User = u, Expires = g.Expires })),
+                Default = i == 0, OrganisationUser = new { Organisation = new { Name = u.Organisation } }
             }).ToList();
             return Json(c, new { Items = items, TotalCount = items.Count });
         }

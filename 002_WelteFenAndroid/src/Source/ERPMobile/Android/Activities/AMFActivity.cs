@@ -353,6 +353,18 @@ namespace WelteFen.UI.Activities
                             PerformLogout();
                         }
                     }
+                    else
+                    {
+                        ActionResult result = new ActionResult();
+                        var category = DorleNex.Shared.Api.StandardFunctions.AvailableCategories["auth"];
+                        var processFunc = category.Functions["updateTicket"];
+                        result.JSCallBackName = $"{category.OverrideNamespace}.{processFunc.JSName}";
+                        result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.SecurityTicket);
+                        result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.InstallationID);
+                        result.JSCallBackDataItems.Add(AMFApp.Container.Get<IIntegrationProvider>().DeviceInformation.DeviceType.ToString());
+
+                        handler.DidCompleteFunction(result);
+                    }
                     //NETWORK CHECK 2 END
                 }
                 else

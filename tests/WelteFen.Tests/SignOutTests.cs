@@ -1,0 +1,40 @@
+using Xunit;
+
+namespace WelteFen.Tests
+{
+    public class SignOutTests : PhoneTest
+    {
+        [Fact]
+        public void WhenTheImpersonationEndsTheAppSignsOutAtTheIdentityServerBackToTheSignInScreen()
+        {
+            SignIn("imp", "imp-pass");
+            Run("wait 64");
+            Assert.StartsWith("activity: AMFLoginActivity (login_view)", Screen);
+            Assert.Contains("server: GET /connect/endsession 302", Screen);
+            Assert.Contains("[btnLogin] Button \"Sign in\"\n", Screen);
+        }
+
+        [Fact]
+        public void AnExpiredTicketIsRenewedFromTheMobileUsersListAndHandedToThePage()
+        {
+            SignIn("shortticket", "short-pass");
+            Run("wait 6");
+            Run("web amsapi://auth/requestReauthentication?");
+            Run("wait 2");
+            Assert.Contains("js: DorleNex.Native.Authorisation.Overrideable.updateTicket('", Screen);
+            Assert.Contains("server: POST /service/api/v1/security/authenticateticket 200", Screen);
+        }
+
+        [Fact]
+        public void AnExpiredTicketWithTheRefreshRefusedSignsOutToTheSignInScreen()
+        {
+            SignIn("norefresh", "norefresh-pass");
+            Run("wait 6");
+            Run("web amsapi://auth/requestReauthentication?");
+            Run("wait 3");
+            Assert.StartsWith("activity: AMFLoginActivity (login_view)", Screen);
+            Assert.Contains("server: POST /connect/token 400 refresh_token refused", Screen);
+            Assert.Contains("[btnLogin] Button \"Sign in\"\n", Screen);
+        }
+    }
+}
