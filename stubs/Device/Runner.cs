@@ -26,6 +26,7 @@ namespace WelteFen.Device
         }
 
         readonly ServerHost m_Server;
+        readonly HttpWatch m_Http = new HttpWatch();
         readonly List<string> m_ServerLog = new List<string>();
         string m_Busy;
 
@@ -216,7 +217,7 @@ namespace WelteFen.Device
                 top.OnBackPressed();
         }
 
-        // Waits until the UI queue is idle (nothing due within a second), no page or server request is in progress, and nothing
+        // Waits until the UI queue is idle (nothing due within a second), no request of the app's or the server's is in progress, and nothing
         // has happened (nor used the processor) for 300 ms; at most 20 s.
         void Settle()
         {
@@ -236,7 +237,7 @@ namespace WelteFen.Device
                 process.Refresh();
                 var used = (process.TotalProcessorTime - cpu).TotalMilliseconds;
                 cpu = process.TotalProcessorTime;
-                if (Ui.Busy || m_Server.InFlight > 0 || lines.Count > 0 || Ui.LastActivity != last || used > 2 || ThreadPool.PendingWorkItemCount > 0)
+                if (Ui.Busy || m_Server.InFlight > 0 || m_Http.InFlight > 0 || lines.Count > 0 || Ui.LastActivity != last || used > 2 || ThreadPool.PendingWorkItemCount > 0)
                 {
                     quiet = Ui.Now;
                     last = Ui.LastActivity;
@@ -262,6 +263,7 @@ namespace WelteFen.Device
         public void Dispose()
         {
             Ui.Stop();
+            m_Http.Dispose();
             m_Server.Dispose();
         }
     }

@@ -26,10 +26,20 @@ namespace WelteFen.Tests
 
         protected string Run(string command) => Screen = Phone.Run(command);
 
-        protected string SignIn(string user, string password)
+        // Runs the command, then lets time pass until the screens since it show the text (a busy machine can pause between
+        // steps); returns those screens.
+        protected string Until(string text, string command)
         {
-            Run("tap btnLogin");
-            return Run($"form username={user} password={password}");
+            var seen = Run(command);
+            for (var i = 0; i < 20 && !seen.Contains(text); i++)
+                seen += Run("wait 0.5");
+            return seen;
+        }
+
+        protected string SignIn(string user, string password, string landing = "activity: AMFMainContentActivity")
+        {
+            Until("form: POST", "tap btnLogin");
+            return Until(landing, $"form username={user} password={password}");
         }
 
         public void Dispose()

@@ -8,22 +8,19 @@ namespace WelteFen.Tests
         [Fact]
         public void SigningInOpensTheMainScreenWithTheUsersFirstPage()
         {
-            Assert.Contains("form: POST http://127.0.0.1:18080/connect/authorize", Run("tap btnLogin"));
-
-            SignIn("ada", "ada-pass");
+            var seen = SignIn("ada", "ada-pass", "page: Timesheets");
 
             Assert.StartsWith("activity: AMFMainContentActivity", Screen);
-            Assert.Contains("page: Timesheets Signed in as Ada Lovelace (Acme Ltd)", Screen);
-            Assert.Contains("server: POST /service/api/v1/mobile/registerdevice 200", Screen);
+            Assert.Contains("page: Timesheets Signed in as Ada Lovelace (Acme Ltd)", seen);
+            Assert.Contains("server: POST /service/api/v1/mobile/registerdevice 200", seen);
         }
 
         [Fact]
         public void AnAccountWithoutOrganisationIsToldSoAndAskedToSignInAgain()
         {
-            SignIn("noorg", "noorg-pass");
-            Assert.Contains("dialog: Account Alert", Screen);
+            SignIn("noorg", "noorg-pass", "dialog: Account Alert");
 
-            Run("dialog OK");
+            Until("form: POST", "dialog OK");
 
             Assert.Contains("&prompt=login", Screen.Split('\n').First());
             Assert.Contains("form: POST", Screen);

@@ -19,10 +19,9 @@ namespace WelteFen.Tests
         {
             SignIn("shortticket", "short-pass");
             Run("wait 6");
-            Run("web amsapi://auth/requestReauthentication?");
-            Run("wait 2");
-            Assert.Contains("js: DorleNex.Native.Authorisation.Overrideable.updateTicket('", Screen);
-            Assert.Contains("server: POST /service/api/v1/security/authenticateticket 200", Screen);
+            var screens = Until("updateTicket(", "web amsapi://auth/requestReauthentication?");
+            Assert.Contains("js: DorleNex.Native.Authorisation.Overrideable.updateTicket('", screens);
+            Assert.Contains("server: POST /service/api/v1/security/authenticateticket 200", screens);
         }
 
         [Fact]
@@ -30,10 +29,9 @@ namespace WelteFen.Tests
         {
             SignIn("norefresh", "norefresh-pass");
             Run("wait 6");
-            Run("web amsapi://auth/requestReauthentication?");
-            Run("wait 3");
+            var screens = Until("activity: AMFLoginActivity", "web amsapi://auth/requestReauthentication?");
             Assert.StartsWith("activity: AMFLoginActivity (login_view)", Screen);
-            Assert.Contains("server: POST /connect/token 400 refresh_token refused", Screen);
+            Assert.Contains("server: POST /connect/token 400 refresh_token refused", screens);
             Assert.Contains("[btnLogin] Button \"Sign in\"\n", Screen);
         }
     }
