@@ -231,15 +231,7 @@ namespace WelteFen.UI.Activities
                 var loginresult = await IocContainer.Current.NetworkClient.LoginAsync(IocContainer.Current.SecurityControl.CurrentUser.SecurityTicket, System.Threading.CancellationToken.None);
                 if (loginresult.Success)
                 {
-                    ActionResult result = new ActionResult();
-                    var category = DorleNex.Shared.Api.StandardFunctions.AvailableCategories["auth"];
-                    var processFunc = category.Functions["updateTicket"];
-                    result.JSCallBackName = $"{category.OverrideNamespace}.{processFunc.JSName}";
-                    result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.SecurityTicket);
-                    result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.InstallationID);
-                    result.JSCallBackDataItems.Add(AMFApp.Container.Get<IIntegrationProvider>().DeviceInformation.DeviceType.ToString());
-
-                    handler.DidCompleteFunction(result);
+                    AnswerWithTicket(handler);
 
                     return;
                 }
@@ -324,15 +316,7 @@ namespace WelteFen.UI.Activities
                                 IocContainer.Current.SecurityControl.CurrentUser.AccessToken = accesstoken;
                                 IocContainer.Current.AuthenticationClient.IdToken = identityLoginResult.IdentityToken;
                                 IocContainer.Current.AuthenticationClient.RefreshToken = identityLoginResult.RefreshToken;
-                                ActionResult result = new ActionResult();
-                                var category = DorleNex.Shared.Api.StandardFunctions.AvailableCategories["auth"];
-                                var processFunc = category.Functions["updateTicket"];
-                                result.JSCallBackName = $"{category.OverrideNamespace}.{processFunc.JSName}";
-                                result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.SecurityTicket);
-                                result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.InstallationID);
-                                result.JSCallBackDataItems.Add(AMFApp.Container.Get<IIntegrationProvider>().DeviceInformation.DeviceType.ToString());
-
-                                handler.DidCompleteFunction(result);
+                                AnswerWithTicket(handler);
                             }
                             else
                             {
@@ -355,15 +339,7 @@ namespace WelteFen.UI.Activities
                     }
                     else
                     {
-                        ActionResult result = new ActionResult();
-                        var category = DorleNex.Shared.Api.StandardFunctions.AvailableCategories["auth"];
-                        var processFunc = category.Functions["updateTicket"];
-                        result.JSCallBackName = $"{category.OverrideNamespace}.{processFunc.JSName}";
-                        result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.SecurityTicket);
-                        result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.InstallationID);
-                        result.JSCallBackDataItems.Add(AMFApp.Container.Get<IIntegrationProvider>().DeviceInformation.DeviceType.ToString());
-
-                        handler.DidCompleteFunction(result);
+                        AnswerWithTicket(handler);
                     }
                     //NETWORK CHECK 2 END
                 }
@@ -376,6 +352,20 @@ namespace WelteFen.UI.Activities
             {
                 PerformLogout();
             }
+        }
+
+        // Answers the page's re-authentication with the user's ticket through its updateTicket function.
+        private static void AnswerWithTicket(IAMFFunctionDelegate handler)
+        {
+            ActionResult result = new ActionResult();
+            var category = DorleNex.Shared.Api.StandardFunctions.AvailableCategories["auth"];
+            var processFunc = category.Functions["updateTicket"];
+            result.JSCallBackName = $"{category.OverrideNamespace}.{processFunc.JSName}";
+            result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.SecurityTicket);
+            result.JSCallBackDataItems.Add(IocContainer.Current.SecurityControl.CurrentUser.InstallationID);
+            result.JSCallBackDataItems.Add(AMFApp.Container.Get<IIntegrationProvider>().DeviceInformation.DeviceType.ToString());
+
+            handler.DidCompleteFunction(result);
         }
 
         private static void PerformLogout()
