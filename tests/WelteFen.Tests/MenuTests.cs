@@ -26,15 +26,19 @@ namespace WelteFen.Tests
         }
 
         [Fact]
-        public void BackWhenThePageCannotGoesToThePreviousItemOnlyOnce()
+        public void BackWhenThePageCannotWalksTheHistoryToTheStartPageAfterAMenuRebuild()
         {
             Run("tap MainContent_Header_ToggleButton");
             Run("item list 2");
             Run("tap MainContent_Header_ToggleButton");
             Run("item list 4");
+            Run("tap MainContent_Header_ToggleButton");
+            Assert.Contains("menuconfiguration 200", Run("pull list"));
+            Run("tap MainContent_Header_ToggleButton");
             Assert.Contains("js: DorleNex.Native.Navigation.Overrideable.goBack()", Run("back"));
             Assert.Contains("TitleTV] TextView \"Expenses\"", Run("web amsapi://nav/didgoback?handled=false"));
-            Assert.Contains("TitleTV] TextView \"Expenses\"", Run("web amsapi://nav/didgoback?handled=false"));
+            Assert.Contains("TitleTV] TextView \"Timesheets\"", Run("web amsapi://nav/didgoback?handled=false"));
+            Assert.Contains("TitleTV] TextView \"Timesheets\"", Run("web amsapi://nav/didgoback?handled=false"));
         }
     }
 }

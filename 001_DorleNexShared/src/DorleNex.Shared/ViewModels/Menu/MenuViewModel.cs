@@ -526,6 +526,7 @@ namespace DorleNex.Shared.ViewModels.Menu
                 if (defaultItem != null)
                 {
                     _log.Log("Shared: MenuViewModel.GetDefaultView<T>() : ITEM NOT NULL", LogLevel.Verbose);
+                    this._historyProvider.Add(defaultItem);
                     if (defaultItem is AMFMenuInstanceContentItem)
                     {
                         _log.Log("Shared: MenuViewModel.GetDefaultView<T>() : INSTANCE CONTENT ITEM", LogLevel.Verbose);

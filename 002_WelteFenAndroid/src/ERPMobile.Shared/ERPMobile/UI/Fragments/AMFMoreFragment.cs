@@ -387,6 +387,16 @@ namespace WelteFen.UI.Fragments
             {
                 var section = ViewModel.MenuContainer.Sections[item];
 
+                // an item of an earlier menu (the history keeps them): find it again in this one
+                foreach (AMFMenuSection aSection in ViewModel.MenuContainer.Sections)
+                {
+                    if (section == null && ViewModel.MenuContainer[new AMFMenuItemPath { GroupKey = aSection.Identity, Identity = item.Identity, InstanceID = (item as AMFMenuInstanceContentItem)?.InstanceID }] is AMFMenuItem found)
+                    {
+                        item = found;
+                        section = aSection;
+                    }
+                }
+
                 if (section == null)
                 {
                     return;
