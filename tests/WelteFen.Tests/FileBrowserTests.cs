@@ -36,6 +36,15 @@ namespace WelteFen.Tests
         }
 
         [Fact]
+        public void AFileWithNoExtensionIsDuplicatedWithCopyAtTheEnd()
+        {
+            OpenFiles("README");
+            Run("tap AMFFileItem_AccessoryButton 0");
+            Run("dialog 4");
+            Assert.Contains("row 1: README_copy |", Run("dialog OK"));
+        }
+
+        [Fact]
         public void SelectedFilesMoveToTheFolderPickedInTheDialog()
         {
             OpenFiles("Archive/", "a.txt");

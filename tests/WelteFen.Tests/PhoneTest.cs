@@ -19,7 +19,7 @@ namespace WelteFen.Tests
             Screen = Phone.Run("screen");
         }
 
-        protected Phone Phone { get; }
+        protected Phone Phone { get; private set; }
 
         // The screen after the last command.
         protected string Screen { get; private set; }
@@ -40,6 +40,14 @@ namespace WelteFen.Tests
         {
             Until("form: POST", "tap btnLogin");
             return Until(landing, $"form username={user} password={password}");
+        }
+
+        // Stops the app and starts it again on the same data folder, as a new process would.
+        protected void Restart()
+        {
+            Phone.Dispose();
+            Phone = new Phone(m_Data);
+            Screen = Phone.Run("screen");
         }
 
         public void Dispose()

@@ -33,6 +33,8 @@ namespace WelteFen.Tests
                 Assert.Contains("\"Version: 1.0.0.0\"", Run("tap labelVersion"));
 
             Assert.Contains("\"Version: 1.0.0.0 PREPROD\"", Run("tap labelVersion"));
+            Restart();
+            Assert.Contains("\"Version: 1.0.0.0 PREPROD\"", Screen);
         }
     }
 }

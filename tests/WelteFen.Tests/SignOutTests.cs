@@ -8,9 +8,12 @@ namespace WelteFen.Tests
         public void WhenTheImpersonationEndsTheAppSignsOutAtTheIdentityServerBackToTheSignInScreen()
         {
             SignIn("imp", "imp-pass");
-            Run("wait 64");
+            Run("tap MainContent_Header_ToggleButton");
+            Run("item list 9");
+            Assert.Contains("forms page: About Workspace Mobile", Run("item list 1"));
+            var screens = Until("activity: AMFLoginActivity", "wait 60");
             Assert.StartsWith("activity: AMFLoginActivity (login_view)", Screen);
-            Assert.Contains("server: GET /connect/endsession 302", Screen);
+            Assert.Contains("server: GET /connect/endsession 302", screens);
             Assert.Contains("[btnLogin] Button \"Sign in\"\n", Screen);
         }
 

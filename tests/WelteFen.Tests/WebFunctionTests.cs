@@ -11,8 +11,8 @@ namespace WelteFen.Tests
         public void UiAlertReturnsThePressedButtonAndTheEnteredText()
         {
             Run("web amsapi://ui/alert?title=Name&message=Your%20name&alertType=2&initValues=Bob");
-            Run("type edit Alice");
-            Assert.Contains("js: _DorleNex.Native.CallBacks.UI.showAlertCallBack('0','Alice')", Run("dialog OK"));
+            Run("type edit O'Brien");
+            Assert.Contains("js: _DorleNex.Native.CallBacks.UI.showAlertCallBack('0','O\\'Brien')", Run("dialog OK"));
         }
 
         [Fact]

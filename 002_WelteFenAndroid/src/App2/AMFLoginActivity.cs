@@ -435,6 +435,12 @@ namespace WelteFen
 			AMFApp.Container.Get<IUIProvider>().BeginOnUiThread(() =>
 			{
 				timer.Dispose();
+				// a Forms screen (AMFFormActivity) may be over the main one: close it and sign out from the main screen
+				if (!(AMFApp.Container.Get<IUIProvider>().CurrentContext is AMFActivity))
+				{
+					((Activity)AMFApp.Container.Get<IUIProvider>().CurrentContext).Finish();
+					AMFApp.Container.Get<IUIProvider>().CurrentContext = AMFApp.Container.Get<IUIProvider>().NavController;
+				}
 				((AMFActivity)AMFApp.Container.Get<IUIProvider>().CurrentContext).SignoutfromIdentity();
 			},
 			new TimeSpan(0, 0, 2));

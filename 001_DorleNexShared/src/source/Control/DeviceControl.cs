@@ -90,7 +90,6 @@ namespace DorleNex.Shared.Control
         {
             _operationMode = mode;
 
-            StoreOperationMode(mode);
             _connectionStrings.ChangeMode(mode);
 
             _networkClient.Reset();
@@ -98,6 +97,7 @@ namespace DorleNex.Shared.Control
             _securityControl.DeleteUsers();
             _storageProvider.DeleteDb();
             _storageProvider.CreateDb();
+            StoreOperationMode(mode);
         }
 
         private void StoreOperationMode(OperationMode mode)

@@ -45,7 +45,7 @@ namespace DorleNex.Shared.DTO.Results
                     string WorkingItem = Item;
                     if (WorkingItem.EndsWith(","))
                         WorkingItem = WorkingItem.Remove(WorkingItem.LastIndexOf(","));
-                    Temp += "'" + WorkingItem + "'";
+                    Temp += "'" + WorkingItem.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
                     if (m_JSCallBackDataItems.IndexOf(WorkingItem) != m_JSCallBackDataItems.Count - 1)
                         Temp = Temp + ",";
                 }

@@ -344,8 +344,8 @@ namespace DorleNex.Shared.ViewModels.Files
         public void DuplicateItem(FileSystemItem FileItem, Action<bool> CompletionAction = null)
         {
             //Get the Name of the filename and apply _copy to it
-            string newName = FileItem.Name.Substring(0, FileItem.Name.IndexOf(".")) + "_copy";
-            string extension = FileItem.Name.Substring(FileItem.Name.IndexOf("."));
+            string newName = FileItem.Name.Substring(0, (FileItem.Name + ".").IndexOf(".")) + "_copy";
+            string extension = FileItem.Name.Substring((FileItem.Name + ".").IndexOf("."));
             //Append the extension back to the new filename
             newName += extension;
             _uiProvider.ShowEntryAlert("Duplicate File", "Enter the name of the new file", EntryAlertMode.SingleText, new string[] { newName }, (values) =>
