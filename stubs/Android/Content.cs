@@ -41,7 +41,6 @@ namespace Android.Content
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionCall = "android.intent.action.CALL";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
         public const string ActionSendto = "android.intent.action.SENDTO";

@@ -114,7 +114,6 @@ namespace Android.App
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
         public virtual void OnCancel(IDialogInterface dialog) { }
-        public virtual void OnDismiss(IDialogInterface dialog) { }
 
         public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
 
@@ -132,7 +131,6 @@ namespace Android.App
             Dialog.Cancelled += () => OnCancel(Dialog);
             Dialog.Dismissed += () =>
             {
-                OnDismiss(Dialog);
                 if (FragmentManager != null && Added)
                     FragmentManager.BeginTransaction().Remove(this).Commit();
             };

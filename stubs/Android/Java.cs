@@ -113,14 +113,6 @@ namespace Java.Util
     }
 }
 
-namespace Javax.Security.Auth
-{
-    // The app only imports this namespace.
-    internal static class Placeholder
-    {
-    }
-}
-
 namespace Android.Runtime
 {
     public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }

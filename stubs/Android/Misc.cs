@@ -18,7 +18,6 @@ namespace Android.OS
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
 
         public void PutInt(string key, int value) => m_Values[key] = value;
-        public int GetInt(string key) => m_Values.TryGetValue(key, out var value) ? (int)value : 0;
     }
 
     public enum BuildVersionCodes { Gingerbread = 9, Kitkat = 19, Lollipop = 21, M = 23, Q = 29 }
@@ -126,22 +125,6 @@ namespace Android.Text.Method
     }
 
     public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
-    {
-    }
-}
-
-namespace Android.Text.Format
-{
-    // The app only imports this namespace.
-    internal static class Placeholder
-    {
-    }
-}
-
-namespace Android.Preferences
-{
-    // The app only imports this namespace.
-    internal static class Placeholder
     {
     }
 }

@@ -75,7 +75,6 @@ namespace AndroidHost
             switch (intent.Action)
             {
                 case Intent.ActionDial:
-                case Intent.ActionCall:
                     return "com.android.dialer";
                 case Intent.ActionSend:
                 case Intent.ActionSendMultiple:

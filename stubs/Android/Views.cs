@@ -305,11 +305,3 @@ namespace Android.Views
         public Display DefaultDisplay { get; } = new Display();
     }
 }
-
-namespace Android.Views.Animations
-{
-    // The app only imports this namespace.
-    internal static class Placeholder
-    {
-    }
-}

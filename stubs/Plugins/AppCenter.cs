@@ -1,4 +1,4 @@
-// Stand-in for Microsoft.AppCenter (Analytics, Crashes): writes what it is told to the log.
+// Stand-in for Microsoft.AppCenter (Analytics, Crashes): writes what it is told to standard error.
 using System;
 using System.Collections.Generic;
 using System.Linq;

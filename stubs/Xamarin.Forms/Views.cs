@@ -19,15 +19,11 @@ namespace Xamarin.Forms
     public class View : Element
     {
         public LayoutOptions HorizontalOptions { get; set; }
-        public LayoutOptions VerticalOptions { get; set; }
     }
 
     public struct LayoutOptions
     {
-        public static readonly LayoutOptions Start = default(LayoutOptions);
         public static readonly LayoutOptions Center = default(LayoutOptions);
-        public static readonly LayoutOptions End = default(LayoutOptions);
-        public static readonly LayoutOptions Fill = default(LayoutOptions);
     }
 
     public class StackLayout : View

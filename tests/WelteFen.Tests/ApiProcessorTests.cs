@@ -18,17 +18,6 @@ namespace WelteFen.Tests
         }
 
         [Fact]
-        public void AnAmsapiRequestReachesItsCategorysFunctionAndAnswersItsCallback()
-        {
-            var page = new Page();
-
-            new ApiProcessor(IocContainer.Current).HandleFunctionRequest(page, "amsapi://nav/navigated?url=http%3A%2F%2Fx%2Fa&functionID=f1&instance=i1");
-
-            Assert.Equal(ErrorCode.OK, page.Results[0].ErrorID);
-            Assert.Equal("_DorleNex.Native.CallBacks.Navigation.navigatedCallBack('1')", page.Results[0].JSFunctionCall);
-        }
-
-        [Fact]
         public void AnUnknownFunctionAnswersWithAnError()
         {
             var page = new Page();

@@ -46,7 +46,7 @@ namespace WelteFen.Tests
         }
 
         [Fact]
-        public void ALandscapePhotoIsScaledToItsLongestSide()
+        public void ACameraPhotoIsDecodedAtThePowerOfTwoSampleThatKeepsItAboveTheSize()
         {
             OnAPage();
             var given = Given(".png");

@@ -3,7 +3,7 @@ using Android.App;
 using Android.OS;
 using Android.Widget;
 using DorleNex.Shared.Messaging;
-using DorleNex.Shared.Providers;
+using WelteFen;
 
 namespace DorleNex.AndroidControls.Activities
 {
@@ -27,7 +27,7 @@ namespace DorleNex.AndroidControls.Activities
             list.SetItemChecked(values.ToList().IndexOf(current), true);
             list.ItemClick += (sender, e) =>
             {
-                IocContainer.Current.NewContainer.Get<IServiceBus>().PostEvent(this.CreateEvent(Intent.GetStringExtra("eventid"), new object[] { values[e.Position] }));
+                AMFApp.Container.Get<IServiceBus>().PostEvent(this.CreateEvent(Intent.GetStringExtra("eventid"), new object[] { values[e.Position] }));
                 Finish();
             };
             SetContentView(list);

@@ -4,7 +4,6 @@ namespace DorleNex.Shared.Api
 {
     public interface IApiProcessor
     {
-        void HandleFunctionRequest(IAMFFunctionDelegate handler, string apiCall);
         bool CheckAndHandleRequest(IAMFFunctionDelegate handler, string apiCall);
     }
 }
