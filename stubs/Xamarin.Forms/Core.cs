@@ -19,6 +19,10 @@ namespace Xamarin.Forms
         public const string Android = "Android";
 
         public static string RuntimePlatform => Android;
+
+        // The text sizes, in scaled pixels, that the named sizes stand for.
+        public static double GetNamedSize(NamedSize size, Type targetElementType) =>
+            size == NamedSize.Micro ? 10 : size == NamedSize.Small ? 12 : size == NamedSize.Large ? 22 : 14;
     }
 
     public struct Color

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using SixLabors.ImageSharp;
@@ -35,11 +36,11 @@ namespace WelteFen.Tests
         }
 
         [Fact]
-        public void ADownloadIsSavedWhereTheUserChooses()
+        public void ADownloadIsSavedWhereTheUserChoosesUnderItsFileName()
         {
             OnAPage();
             var url = Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes("http://127.0.0.1:18080/service/api/v1/mobile/icon?id=expenses")));
-            Until("dialog: Save To", $"web amsapi://file/download?url={url}&filename=expenses.png&operation=save");
+            Until("dialog: Save To", $"web amsapi://file/download?url={url}&filename=Reports%2Fexpenses.png&operation=save");
             var seen = Until("downloadCallBack", "tap selectButton");
             Assert.Contains("message: File saved as expenses.png", seen);
             Assert.Contains("downloadCallBack('1')", seen);
@@ -59,13 +60,22 @@ namespace WelteFen.Tests
         }
 
         [Fact]
-        public void AMapOpensInTheMapsAppAndAnAddressGivesItsCoordinates()
+        public void AMapOpensInTheMapsAppAndAnAddressGivesItsCoordinatesWhateverTheDecimalSeparator()
         {
-            OnAPage();
-            Run("web amsapi://mapping/showmap?title=Offices&center=%7B'name'%3A'Head'%2C'location'%3A'51.5%2C-0.1'%7D");
-            Assert.Contains("data=geo:51.5,-0.1?q=51.5,-0.1(Head) -> com.google.android.apps.maps", Screen);
-            Assert.Contains("showMapCallBack('1')", Screen);
-            Assert.Contains("getCordinatesCallBack('1','51.9,0.9')", Until("getCordinatesCallBack", "web amsapi://mapping/getcordinates?address=2%20Sample%20Road%2C%20Exampleville"));
+            var culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                OnAPage();
+                Run("web amsapi://mapping/showmap?title=Offices&center=%7B'name'%3A'Head'%2C'location'%3A'51.5%2C-0.1'%7D");
+                Assert.Contains("data=geo:51.5,-0.1?q=51.5,-0.1(Head) -> com.google.android.apps.maps", Screen);
+                Assert.Contains("showMapCallBack('1')", Screen);
+                Assert.Contains("getCordinatesCallBack('1','51.9,0.9')", Until("getCordinatesCallBack", "web amsapi://mapping/getcordinates?address=2%20Sample%20Road%2C%20Exampleville"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace WelteFen.Tests
@@ -44,16 +45,22 @@ namespace WelteFen.Tests
             Assert.Contains("row 1: README_copy |", Run("dialog OK"));
         }
 
+        // The row of the folder with that name (folders come in the file system's order).
+        string RowOf(string folder) => Regex.Match(Screen, $@"row (\d+): (\[ \] \| )?{folder}\r?\n").Groups[1].Value;
+
         [Fact]
-        public void SelectedFilesMoveToTheFolderPickedInTheDialog()
+        public void SelectedFilesAndFoldersMoveToTheFolderPickedInTheDialogEvenOneNamedLikeIt()
         {
-            OpenFiles("Archive/", "a.txt");
+            OpenFiles("Archive/", "Arch/", "a.txt");
             Run("tap selectButton");
-            Run("check list 1");
+            Run("check list " + RowOf("Arch"));
+            Run("check list 2");
             Run("tap moveButton");
-            Assert.Contains("row 0: <AMFMore_RowIconImage:tab_new> | ..", Run("item list 0"));
+            Assert.Contains("row 0: <AMFMore_RowIconImage:tab_new> | ..", Run("item list " + RowOf("Archive")));
             Assert.DoesNotContain("a.txt", Run("tap selectButton"));
-            Assert.Contains("row 1: a.txt |", Run("item list 0"));
+            Run("item list 0");
+            Assert.Contains("row 1: Arch |", Screen);
+            Assert.Contains("row 2: a.txt |", Screen);
         }
     }
 }

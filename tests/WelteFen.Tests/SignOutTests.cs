@@ -22,6 +22,10 @@ namespace WelteFen.Tests
         {
             SignIn("shortticket", "short-pass");
             Run("wait 6");
+            Run("tap MainContent_Header_ToggleButton");
+            Assert.Contains("menuconfiguration 401", Run("pull list"));
+            // A refused refresh is over: the next pull asks again.
+            Assert.Contains("menuconfiguration 401", Run("pull list"));
             var screens = Until("updateTicket(", "web amsapi://auth/requestReauthentication?");
             Assert.Contains("js: DorleNex.Native.Authorisation.Overrideable.updateTicket('", screens);
             Assert.Contains("server: POST /service/api/v1/security/authenticateticket 200", screens);

@@ -16,6 +16,16 @@ namespace WelteFen.Tests
         }
 
         [Fact]
+        public void UiFunctionsWithoutTheirOptionalParametersStillShowAndAnswer()
+        {
+            Assert.Contains("busy: \n", Run("web amsapi://ui/showloading?x=1").Replace("\r", ""));
+            Assert.Contains("message: Saved=yes", Run("web amsapi://ui/alert?message=Saved=yes"));
+            Assert.Contains("showAlertCallBack('0')", Run("dialog OK"));
+            Assert.Contains("js: cb()", Run("web amsapi://ui/updatemenuitembadges?instance=hr-holidays&callBack=cb"));
+            Assert.Contains("getSupportedFunctionsCallBack(", Run("web amsapi://capability/getsupportedfunctions?x=1&"));
+        }
+
+        [Fact]
         public void NavUpdateCurrentLocationHighlightsTheMenuItem()
         {
             Assert.Contains("updateCurrentLocationCallBack('1')", Run("web amsapi://nav/updatecurrentlocation?url=x&functionID=holidays&instance=hr-holidays"));

@@ -138,7 +138,7 @@ namespace DorleNex.Shared.Resources
 
                 ImageObject item = t.Result;
 
-                if (item.Data != null && item.Data.Length > 0)
+                if (item?.Data != null && item.Data.Length > 0)
                 {
                     // Add the local filename to the list
                     Images[Request.IconKey] = item.Filename;
@@ -174,7 +174,7 @@ namespace DorleNex.Shared.Resources
         public async Task FetchIconAsync(IconRequest Request)
         {
             ImageObject item = await IocContainer.Current.NetworkClient.FetchResourceAsync(Request.IconKey, (int)Request.ColorSet);
-            if (item.Data != null && item.Data.Length > 0)
+            if (item?.Data != null && item.Data.Length > 0)
             {
                 // Add the local filename to the list
                 Images[Request.IconKey] = item.Filename;

@@ -111,8 +111,7 @@ namespace DorleNex.Shared.Control
             {
                 Task.Factory.StartNew(() =>
                 {
-                    if (m_Users != null)
-                        m_Users.Synchronise();
+                    m_Users?.Synchronise();
                 });
             }
             finally

@@ -28,7 +28,7 @@ namespace DorleNex.Shared.Api.Logic
             {
                 var urlValue = parameters.ValueForParameter("url");
 
-                var enteredFileName = parameters.ValueForParameter("filename");
+                var enteredFileName = System.IO.Path.GetFileName(parameters.ValueForParameter("filename"));
 
                 if (string.IsNullOrEmpty(urlValue))
                 {

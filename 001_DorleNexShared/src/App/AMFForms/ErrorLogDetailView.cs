@@ -40,7 +40,7 @@ namespace DorleNex.Shared.UI.AMFForms
 				View = new StackLayout
 				{
 					Padding = new Thickness(15, 5, 5, 5),
-					Children = { new Label { Text = "Title", FontSize = Convert.ToDouble(NamedSize.Micro), TextColor = GeneralHelper.OnPlatform(Color.Gray, Color.Default, Color.Default) },
+					Children = { new Label { Text = "Title", FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)), TextColor = GeneralHelper.OnPlatform(Color.Gray, Color.Default, Color.Default) },
 						new Label { Text = error.Title, LineBreakMode = LineBreakMode.TailTruncation} }
 				},
 				Height = GeneralHelper.OnPlatform(50, 50, 60)
@@ -51,7 +51,7 @@ namespace DorleNex.Shared.UI.AMFForms
 				View = new StackLayout
 				{
 					Padding = new Thickness(15, 5, 5, 5),
-					Children = { new Label { Text = "Provider", FontSize = Convert.ToDouble(NamedSize.Micro), TextColor = GeneralHelper.OnPlatform(Color.Gray, Color.Default, Color.Default) },
+					Children = { new Label { Text = "Provider", FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)), TextColor = GeneralHelper.OnPlatform(Color.Gray, Color.Default, Color.Default) },
 						new Label { Text = error.ProviderName, LineBreakMode = LineBreakMode.TailTruncation} }
 				},
 				Height = GeneralHelper.OnPlatform(50, 50, 60)
@@ -62,7 +62,7 @@ namespace DorleNex.Shared.UI.AMFForms
 				View = new StackLayout
 				{
 					Padding = new Thickness(15, 5, 5, 5),
-					Children = { new Label { Text = "Service Url", FontSize = Convert.ToDouble(NamedSize.Micro), TextColor = GeneralHelper.OnPlatform(Color.Gray, Color.Default, Color.Default) },
+					Children = { new Label { Text = "Service Url", FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)), TextColor = GeneralHelper.OnPlatform(Color.Gray, Color.Default, Color.Default) },
 						new Label { Text = error.ServiceUrl, LineBreakMode = LineBreakMode.TailTruncation } }
 				},
 				Height = GeneralHelper.OnPlatform(50, 50, 60)

@@ -35,7 +35,7 @@ namespace DorleNex.Shared.Api.Logic
 
             foreach (var item in supportedSources)
             {
-                if (enteredChoices.Any(y => item.ToString().ToLower().Contains(y)))
+                if (enteredChoices.Any(y => item.ToString().ToLower().Contains(y.Trim().ToLower())))
                 {
                     availableChoices.Add(_imagingProvider.SourceLabels[item]);
                     offeredSources.Add(item);
@@ -56,7 +56,7 @@ namespace DorleNex.Shared.Api.Logic
 
                 List<string> mimeTypesToAppend = new List<string>();
 
-                foreach (string pType in valueFileTypes.Split(','))
+                foreach (string pType in valueFileTypes.Split(',').Select(t => t.Trim()))
                 {
                     mimeTypesToAppend.Add(pType.Contains("/") ? pType : MimeMapCollection.StandardMimeTypes.FindMimeType(pType));
                 }

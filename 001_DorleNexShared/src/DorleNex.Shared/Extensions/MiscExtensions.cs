@@ -18,15 +18,15 @@ namespace DorleNex.Shared.Extensions
             if (buffer == null || buffer.Length == 0)
                 return "";
 
-            if (buffer[0] == 0xef && buffer[1] == 0xbb && buffer[2] == 0xbf)
+            if (buffer.Length > 2 && buffer[0] == 0xef && buffer[1] == 0xbb && buffer[2] == 0xbf)
             {
                 encoding = Encoding.UTF8;
             }
-            else if (buffer[0] == 0xfe && buffer[1] == 0xff)
+            else if (buffer.Length > 1 && buffer[0] == 0xfe && buffer[1] == 0xff)
             {
                 encoding = Encoding.Unicode;
             }
-            else if (buffer[0] == 0xfe && buffer[1] == 0xff)
+            else if (buffer.Length > 1 && buffer[0] == 0xfe && buffer[1] == 0xff)
             {
                 encoding = Encoding.BigEndianUnicode;
             }

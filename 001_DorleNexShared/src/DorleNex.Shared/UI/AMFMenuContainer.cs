@@ -152,7 +152,7 @@ namespace DorleNex.Shared.UI
                                         int aRow = aSec.MenuItems.IndexOf(aItem);
                                         if (aItem.IsExpanded)
                                         {
-                                            aRow = aRow + aItem.SubItems.IndexOf(aInnerItem);
+                                            aRow = aRow + aItem.SubItems.IndexOf(aInnerItem) + 1;
                                         }
                                         aLocation.Row = aRow;
                                     }

@@ -107,10 +107,16 @@ namespace DorleNex.Shared.Control
 
                 IsBusy = true;
                 _uiProvider.SetNetworkActivityIndicatorVisibility(true);
-                NetworkResult result =
-                    await _networkClient.UpdateBadgeCountsAsync();
-                _uiProvider.SetNetworkActivityIndicatorVisibility(false);
-                IsBusy = false;
+                NetworkResult result;
+                try
+                {
+                    result = await _networkClient.UpdateBadgeCountsAsync();
+                }
+                finally
+                {
+                    _uiProvider.SetNetworkActivityIndicatorVisibility(false);
+                    IsBusy = false;
+                }
                 if (result.Success)
                 {
                     _securityControl.CurrentUser.BadgeCounts.Synchronise();

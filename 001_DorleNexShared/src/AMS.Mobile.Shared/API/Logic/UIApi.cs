@@ -30,7 +30,7 @@ namespace DorleNex.Shared.API.Logic
         public void HandleShowWorkingDialog(IAMFFunctionDelegate handler, AMFParameterValueCollection parameters)
         {
             var title = parameters.ValueForParameter("title");
-            if (!string.IsNullOrWhiteSpace(title) && (title.ToLower().Equals("undefined")))
+            if (string.IsNullOrWhiteSpace(title) || (title.ToLower().Equals("undefined")))
                 title = string.Empty;
             title = title.Replace("%20", " ");
 
@@ -81,8 +81,8 @@ namespace DorleNex.Shared.API.Logic
             var tmpButtons = buttons.Split(',');
             var tmpInitialValues = initialValue.Split(',');
 
-            title = title.Replace("%20", " ");
-            message = message.Replace("%20", " ");
+            title = title?.Replace("%20", " ");
+            message = message?.Replace("%20", " ");
             _uiProvider.ShowAlert(nativeAlertType, title, message, tmpButtons, tmpInitialValues.Length == 0 ? null : tmpInitialValues, (s, data) =>
             {
                 var result = new ActionResult();
@@ -182,9 +182,9 @@ namespace DorleNex.Shared.API.Logic
             if (itemsParam != null)
                 itemsParam = GeneralHelper.RemoveEscapeCharacters(itemsParam);
 
-            var items = JsonConvert.DeserializeObject<Dictionary<string, string>>(itemsParam);
+            var items = JsonConvert.DeserializeObject<Dictionary<string, string>>(itemsParam ?? string.Empty);
 
-            if (!string.IsNullOrEmpty(instanceID) && items.Keys.Count > 0)
+            if (!string.IsNullOrEmpty(instanceID) && items?.Keys.Count > 0)
             {
                 // this is a potentially long running task and thus doesn't need to wait.
                 Task.Factory.StartNew(() =>

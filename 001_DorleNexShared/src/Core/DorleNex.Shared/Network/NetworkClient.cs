@@ -254,10 +254,10 @@ namespace DorleNex.Shared.Network
                 {
 
                     var response = await Client.ExecuteTaskAsync<ApplicationMenuConfiguration>(request);
-                    var data = JsonConvert.DeserializeObject<ApplicationMenuConfiguration>(response.Content);
 
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
+                        var data = JsonConvert.DeserializeObject<ApplicationMenuConfiguration>(response.Content);
                         ProcessMenuAndStoreAgainstUser(data);
 
                         if (data.Errors.Count > 0)
@@ -305,7 +305,7 @@ namespace DorleNex.Shared.Network
 
                 var response = await Client.ExecuteTaskAsync(request);
 
-                if (response.StatusCode == HttpStatusCode.NotFound)
+                if (response.StatusCode != HttpStatusCode.OK)
                 {
                     return null;
                 }
@@ -351,10 +351,10 @@ namespace DorleNex.Shared.Network
                 {
 
                     var response = await Client.ExecuteTaskAsync<BadgeCountCollection>(request);
-                    var data = JsonConvert.DeserializeObject<BadgeCountCollection>(response.Content);
 
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
+                        var data = JsonConvert.DeserializeObject<BadgeCountCollection>(response.Content);
                         _securityControl.CurrentUser.BadgeCounts.AddRange(data, true);
                     }
                     else

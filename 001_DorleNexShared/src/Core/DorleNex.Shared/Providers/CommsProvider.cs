@@ -105,7 +105,14 @@ namespace DorleNex.Shared.Providers
                     }
 
                     //Get Text
-                    var alt = response.Results.FirstOrDefault().Alternatives.FirstOrDefault();
+                    var alt = response.Results?.FirstOrDefault()?.Alternatives?.FirstOrDefault();
+
+                    if (alt == null)
+                    {
+                        overlay?.Hide();
+                        return new StatusResult(false, "No audio could be clearly identified. Please try again.");
+                    }
+
                     var transcript = alt.Transcript;
 
                     overlay.SetTitle("Here's what we heard:");

@@ -20,7 +20,7 @@ namespace DorleNex.Shared.DTO.Core
             foreach(var value in Values)
             {
                 var newItem = new LookupItem() { Value = value, };
-                newItem.Label = this.Labels[this.Values.IndexOf(value)];
+                newItem.Label = this.Labels[items.Count];
                 newItem.IsCurrent = (newItem.Value == this.Value);
                 items.Add(newItem);
             }

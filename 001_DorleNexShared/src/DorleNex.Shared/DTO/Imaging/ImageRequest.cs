@@ -78,7 +78,10 @@ namespace DorleNex.Shared.DTO.Imaging
                 }
                 float longest = -1;
                 ResizeMode = ImageResizeMode.ScaleLongestSide;
-                float.TryParse(parts[0], out longest);
+                if (!float.TryParse(parts[0], out longest))
+                {
+                    ResizeMode = ImageResizeMode.None;
+                }
                 Longest = longest;
             }
             else if (parts.Length == 2)

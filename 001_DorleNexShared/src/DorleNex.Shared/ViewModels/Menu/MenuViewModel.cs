@@ -302,6 +302,8 @@ namespace DorleNex.Shared.ViewModels.Menu
             }
             finally
             {
+                this.IsWorking = false;
+                IocContainer.Current.UIProvider.SetNetworkActivityIndicatorVisibility(false);
                 _log.Log("Shared: MenuViewModel.RefreshAsync() : End", LogLevel.Verbose);
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Functions;
@@ -46,9 +47,9 @@ namespace DorleNex.Shared.Providers
 
             // a maps app shows one place: the center, by its geo-coordinates or else its address
             var query = string.IsNullOrWhiteSpace(center.Location) ? Uri.EscapeDataString(center.Address ?? "")
-                : string.Format("{0},{1}({2})", center.Latititude, center.Longtitude, Uri.EscapeDataString(label ?? ""));
+                : string.Format(CultureInfo.InvariantCulture, "{0},{1}({2})", center.Latititude, center.Longtitude, Uri.EscapeDataString(label ?? ""));
 
-            container.NewContainer.Get<IIntegrationProvider>().OpenExternalLink(string.Format("geo:{0},{1}?q={2}", center.Latititude, center.Longtitude, query));
+            container.NewContainer.Get<IIntegrationProvider>().OpenExternalLink(string.Format(CultureInfo.InvariantCulture, "geo:{0},{1}?q={2}", center.Latititude, center.Longtitude, query));
 
             handler.DidCompleteFunction(new ActionResult(parameters.JSCallBackName, parameters.JSSuccessDataItems(true)));
         }

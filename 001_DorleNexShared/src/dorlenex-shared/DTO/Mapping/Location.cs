@@ -8,7 +8,7 @@ namespace DorleNex.Shared.DTO.Mapping
 
         public override string ToString()
         {
-            return string.Format("{0},{1}", Latitude, Longitude);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", Latitude, Longitude);
         }
     }
 }

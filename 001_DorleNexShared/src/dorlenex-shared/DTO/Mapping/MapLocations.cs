@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace DorleNex.Shared.DTO.Mapping
@@ -33,7 +34,7 @@ namespace DorleNex.Shared.DTO.Mapping
                 {
                     try
                     {
-                        lat = Convert.ToDouble(parts[0]);
+                        lat = Convert.ToDouble(parts[0], CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -61,7 +62,7 @@ namespace DorleNex.Shared.DTO.Mapping
                 {
                     try
                     {
-                        lon = Convert.ToDouble(parts[1]);
+                        lon = Convert.ToDouble(parts[1], CultureInfo.InvariantCulture);
                     }
                     catch
                     {

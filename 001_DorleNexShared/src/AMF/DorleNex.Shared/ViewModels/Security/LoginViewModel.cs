@@ -138,7 +138,7 @@ namespace DorleNex.Shared.ViewModels.Security
 
         public async Task<NetworkResult> VerifyUserAsync()
         {
-            return await ConnectAsync(false);
+            return await ConnectAsync(true);
         }
 
         public async Task<NetworkResult> ConnectAsync(bool VerifyTicketMode)
@@ -243,6 +243,7 @@ namespace DorleNex.Shared.ViewModels.Security
                 result = new NetworkResult();
                 result.Message = "Authorisation failure - unable to retrieve the security ticket.";
                 result.Success = false;
+                await UpdateCompleteStatusAsync(false);
                 return result;
             }
 

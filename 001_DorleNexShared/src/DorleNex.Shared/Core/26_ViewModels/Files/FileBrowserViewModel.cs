@@ -457,7 +457,7 @@ namespace DorleNex.Shared.ViewModels.Files
                             //Selected a Directory, move each file to the target
                             foreach (var item in SelectedItems)
                             {
-                                if(item.Type == FSType.Directory && _fileProvider.Combine(targetPath, item.Name).Contains(item.Path))
+                                if(item.Type == FSType.Directory && _fileProvider.Combine(targetPath, item.Name).StartsWith(item.Path + "/"))
                                 {
                                     throw new Exception("Cannot move a folder to a sub-folder within itself");
                                 }

@@ -80,7 +80,7 @@ namespace DorleNex.Shared.ViewModels.Files
                     else
                     {
                         string filename = string.IsNullOrWhiteSpace(targetfilename) ? FileName : targetfilename;
-                        string sourcepath = FilePath.Replace("file://", "").Replace("%20", " ");
+                        string sourcepath = Uri.UnescapeDataString(FilePath.Replace("file://", ""));
                         //Get combined path
                         string fpath = _fileProvider.Combine(path, filename);
                         _fileProvider.Copy(sourcepath, fpath);

@@ -24,9 +24,9 @@ namespace DorleNex.Shared.DTO.Functions.Collections
                 var queryComponents = QueryStringEscaped.Split('&');
                 foreach (var component in queryComponents)
                 {
-                    var value = component.Split('=');
+                    var value = component.Split(new[] { '=' }, 2);
 
-                    var DecodedValue = WebUtility.UrlDecode(value[1]);
+                    var DecodedValue = WebUtility.UrlDecode(value.Length > 1 ? value[1] : string.Empty);
                     var DecodedKey = WebUtility.UrlDecode(value[0]);
                     Add(new AMFParameterValue(DecodedKey, DecodedValue));
                 }
