@@ -20,6 +20,11 @@ namespace Android.OS
         public void PutInt(string key, int value) => m_Values[key] = value;
     }
 
+    public class FileUriExposedException : Java.Lang.RuntimeException
+    {
+        public FileUriExposedException(string message) : base(message) { }
+    }
+
     public enum BuildVersionCodes { Gingerbread = 9, Kitkat = 19, Lollipop = 21, M = 23, Q = 29 }
 
     // The phone runs Android 10.

@@ -52,6 +52,9 @@ namespace AndroidHost
             var other = OtherApp(intent);
             if (other == null)
                 throw new ActivityNotFoundException($"No Activity found to handle {intent}");
+            // From Android 7 a file:// uri that leaves the app in an intent throws.
+            if (System.Text.RegularExpressions.Regex.IsMatch(intent.Describe(), "(=|\\[)file:"))
+                throw new Android.OS.FileUriExposedException($"{intent} exposed a file:// uri beyond the app");
             Host.Event("intent: " + intent.Describe() + " -> " + other);
             return null;
         }

@@ -50,6 +50,9 @@ namespace WelteFen.Tests
         public void ACameraPhotoIsDecodedAtThePowerOfTwoSampleThatKeepsItAboveTheSize()
         {
             OnAPage();
+            Run("web amsapi://imaging/requestphoto?source=camera&types=png&size=120");
+            // Nothing taken: the page is told so.
+            Assert.Contains("requestPhotoCallBack('0')", Until("requestPhotoCallBack", "dialog 0"));
             var given = Given(".png");
             Run("web amsapi://imaging/requestphoto?source=camera&types=png&size=120");
             // A PNG whose header says 200x100: the sample size that keeps the image above 120x60.

@@ -37,12 +37,16 @@ namespace WelteFen.Tests
         }
 
         [Fact]
-        public void AFileWithNoExtensionIsDuplicatedWithCopyAtTheEnd()
+        public void AFileWithNoExtensionIsDuplicatedWithCopyAtTheEndAndSharedThroughTheFileProvider()
         {
             OpenFiles("README");
             Run("tap AMFFileItem_AccessoryButton 0");
             Run("dialog 4");
             Assert.Contains("row 1: README_copy |", Run("dialog OK"));
+            Run("tap AMFFileItem_AccessoryButton 0");
+            Assert.Contains("STREAM=content://com.melrivo.erpmobile.fileprovider/", Run("dialog Export"));
+            Run("tap AMFFileItem_AccessoryButton 0");
+            Assert.Contains("STREAM=[content://com.melrivo.erpmobile.fileprovider/", Run("dialog Email"));
         }
 
         // The row of the folder with that name (folders come in the file system's order).

@@ -18,11 +18,13 @@ namespace WelteFen.Tests
         }
 
         [Fact]
-        public void TheMenuShowsTheServersBadgeCounts()
+        public void TheMenuShowsTheServersBadgeCountsAndExpandsAFeaturesInstances()
         {
             Run("tap MainContent_Header_ToggleButton");
-            Assert.Contains("row 1: Timesheets | Acme UK | 4 |", Screen);
+            Assert.Contains("row 1: Timesheets | Acme UK | 4 | <AMFMore_RowDisclosure:arrow_right_white>", Screen);
             Assert.Contains("row 4: Holidays | 2", Screen);
+            Assert.Contains("row 1: Timesheets | Acme UK | 4 | <AMFMore_RowDisclosure:arrow_down_white>", Run("tap AMFMore_RowDisclosure 1"));
+            Assert.Contains("row 3: Acme US | 1", Screen);
         }
 
         [Fact]

@@ -13,6 +13,9 @@ namespace WelteFen.Tests
             Run("web amsapi://ui/alert?title=Name&message=Your%20name&alertType=2&initValues=Bob");
             Run("type edit O'Brien");
             Assert.Contains("js: _DorleNex.Native.CallBacks.UI.showAlertCallBack('0','O\\'Brien')", Run("dialog OK"));
+            Run("web amsapi://ui/alert?title=Name&message=Your%20name&alertType=2&buttons=Save");
+            Run("type edit Bob");
+            Assert.Contains("showAlertCallBack('0','Bob')", Run("dialog Save"));
         }
 
         [Fact]

@@ -398,6 +398,7 @@ namespace WelteFen
 			TimeSpan startTimeSpan = TimeSpan.Zero;
 			TimeSpan periodTimeSpan = TimeSpan.FromMinutes(1);
 			var tempAccessToken = accessToken;
+			timer?.Dispose();
 			timer = new Timer((e) =>
 			{
 				var currentDateTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();

@@ -112,7 +112,7 @@ namespace WelteFen.Helpers
 
             Task<System.Collections.Generic.List<StorageValue>> foundResult = query.Where(v => v.Identity.ToLower().Equals(identity.ToLower())).ToListAsync();
 
-            foundResult.Wait();
+            await foundResult;
 
             if (foundResult.Result.Count == 1)
             {
@@ -168,7 +168,7 @@ namespace WelteFen.Helpers
 
             Task<System.Collections.Generic.List<StorageValue>> foundResult = query.Where(v => v.Identity.ToLower().Equals(identity.ToLower())).ToListAsync();
 
-            foundResult.Wait();
+            await foundResult;
 
             if (foundResult.Result.Count == 1)
             {
@@ -182,7 +182,7 @@ namespace WelteFen.Helpers
             {
                 Task<string> val = FileStorage.LoadStringAsync(identity);
 
-                val.Wait();
+                await val;
 
                 if (!string.IsNullOrWhiteSpace(val.Result))
                 {
@@ -219,7 +219,7 @@ namespace WelteFen.Helpers
 
             Task<System.Collections.Generic.List<StorageValue>> foundResult = query.Where(v => v.Identity.ToLower().Equals(identity.ToLower())).ToListAsync();
 
-            foundResult.Wait();
+            await foundResult;
             if (foundResult.Result.Count == 1)
             {
                 StorageValue storageValue = foundResult.Result[0];

@@ -167,7 +167,7 @@ namespace WelteFen
 					if (instance.SubItems.Count > 1 && accessoryImage != null)
 					{
 						accessoryVisibility = ViewStates.Visible;
-						int imageId = instance.IsExpanded ? 2131165322 : 2131165320;
+						int imageId = instance.IsExpanded ? Resource.Drawable.arrow_down_white : Resource.Drawable.arrow_right_white;
 						accessoryImage.SetImageResource(imageId);
 					}
 				}
@@ -216,6 +216,10 @@ namespace WelteFen
 				{
 					accessoryImage.Visibility = accessoryVisibility;
 				}
+			}
+			else if (accessoryImage != null)
+			{
+				accessoryImage.Visibility = accessoryVisibility;
 			}
 
 			titleLabel.LayoutParameters = layout;

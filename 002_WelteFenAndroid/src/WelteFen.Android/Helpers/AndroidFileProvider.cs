@@ -175,11 +175,11 @@ namespace WelteFen.Helpers
         private void DirectoryCopy(string sourceDirName, string destinationFolderName, bool copySubDirs)
         {
             DirectoryInfo dir = new DirectoryInfo(sourceDirName);
-            DirectoryInfo[] dirs = dir.GetDirectories();
             if (!dir.Exists)
             {
                 throw new DirectoryNotFoundException("Source directory does not exist or could not be found: " + sourceDirName);
             }
+            DirectoryInfo[] dirs = dir.GetDirectories();
             if(!Directory.Exists(destinationFolderName))
             {
                 Directory.CreateDirectory(destinationFolderName);
@@ -188,7 +188,7 @@ namespace WelteFen.Helpers
             foreach(FileInfo file in files)
             {
                 string temppath = Path.Combine(destinationFolderName, file.Name);
-                file.CopyTo(temppath, false);
+                file.CopyTo(temppath, true);
             }
             if (copySubDirs)
             {

@@ -82,8 +82,9 @@ namespace WelteFen.Helpers
 			foreach (EmailAttachment x in emailData.Attachments)
 			{
 				var file = new Java.IO.File(x.OriginalPath);
-				uris.Add(Android.Net.Uri.FromFile(file));
+				uris.Add(AndroidX.Core.Content.FileProvider.GetUriForFile((Activity)_uiProvider.CurrentContext, "com.melrivo.erpmobile.fileprovider", file));
 			}
+			email.AddFlags(ActivityFlags.GrantReadUriPermission);
 
 			if (uris.Size() > 0)
 				email.PutExtra(Android.Content.Intent.ExtraStream, uris);
@@ -390,7 +391,10 @@ namespace WelteFen.Helpers
             {
                 var mediaFile = await t;
                 if (mediaFile == null)
+                {
+                    callBack(null);
                     return;
+                }
 
                 imagePath = mediaFile.Path;
 
@@ -418,10 +422,12 @@ namespace WelteFen.Helpers
             catch (Java.Lang.OutOfMemoryError)
             {
                 AMFApp.Container.Get<IUIProvider>().ShowAlert ("Memory error", "The device ran out of memory. Please retry by taking the picture in a lower resolution.");
+                callBack(null);
             }
             catch (Exception ex)
             {
                 AMFApp.Container.Get<IUIProvider>().ShowAlert("Error", ex.Message);
+                callBack(null);
             }
             finally
             {

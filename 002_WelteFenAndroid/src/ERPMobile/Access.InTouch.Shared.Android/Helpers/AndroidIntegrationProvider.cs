@@ -103,7 +103,9 @@ namespace WelteFen.Helpers
             intent.SetType(type);
             if (DropBox)
             {
-                intent.PutExtra(Intent.ExtraStream, Android.Net.Uri.FromFile(file2));
+                intent.PutExtra(Intent.ExtraStream, AndroidX.Core.Content.FileProvider.GetUriForFile(AMFApp.Container.Get<IUIProvider>().CurrentContext as Android.App.Activity,
+                    "com.melrivo.erpmobile.fileprovider", file2));
+                intent.AddFlags(ActivityFlags.GrantReadUriPermission);
             }
             else
             {

@@ -214,7 +214,7 @@ namespace WelteFen.Helpers
                         alert.SetPositiveButton(buttons[okIndex], (e, t) =>
                         {
                             var result = new AlertResult { SelectedIndex = okIndex };
-                            if (result.SelectedIndex == cancelIndex)
+                            if (buttons.Length > 1 && result.SelectedIndex == cancelIndex)
                             {
                                 result.Canceled = true;
                             }

@@ -19,7 +19,7 @@ namespace WelteFen.Implementation.Helpers
                 var alert = builder.Create();
                 alert.SetTitle("Account Alert");
                 alert.SetMessage("Your account is not associated with any Northwind organisation, please contact Northwind support.");
-                builder.SetCancelable(false);
+                alert.SetCancelable(false);
                 alert.SetButton("OK", (s, ev) =>
                 {
                     alert.Hide();

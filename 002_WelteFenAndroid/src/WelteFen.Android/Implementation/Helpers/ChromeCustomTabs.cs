@@ -68,6 +68,11 @@ namespace WelteFen.Implementation.Helpers
                 });
             });
             AMFApplication.Mediator.ActivityMessageReceived += callback;
+            cancellationToken.Register(() =>
+            {
+                AMFApplication.Mediator.ActivityMessageReceived -= callback;
+                _tcs.TrySetCanceled();
+            });
             customTabsIntent.LaunchUrl(_context, Android.Net.Uri.Parse(options.StartUrl));
 
             return _tcs.Task;

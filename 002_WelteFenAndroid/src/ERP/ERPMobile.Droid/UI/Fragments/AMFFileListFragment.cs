@@ -96,9 +96,11 @@ namespace WelteFen.UI.Fragments
 			{
 				if (mViewModel != value)
 				{
+					if (mViewModel != null)
+						mViewModel.OnSelectedItemsChanged -= HandleOnSelectedItemsChanged;
 					mViewModel = value;
-					mViewModel.OnSelectedItemsChanged -= HandleOnSelectedItemsChanged;
-					mViewModel.OnSelectedItemsChanged += HandleOnSelectedItemsChanged;
+					if (mViewModel != null)
+						mViewModel.OnSelectedItemsChanged += HandleOnSelectedItemsChanged;
 				}
 			}
 		}
@@ -256,7 +258,7 @@ namespace WelteFen.UI.Fragments
 			if (isEditMode)
 			{
 				selectButton.Text = "CANCEL";
-				selectButton.SetLinkTextColor(Android.Graphics.Color.White);
+				selectButton.SetTextColor(Android.Graphics.Color.White);
 				createButton.Visibility = ViewStates.Invisible;
 				selectButton.Click -= HandleSelectClick;
 				selectButton.Click += HandleCancelClick;

@@ -47,6 +47,7 @@ namespace WelteFen.UI.Fragments
 
         private IPullToRefresharpView m_PullToRefreshView;
         private MenuViewModel m_ViewModel;
+        private ResourcesUpdatedDelegete m_ResourcesUpdated;
         public MenuViewModel ViewModel
         {
             get
@@ -65,7 +66,7 @@ namespace WelteFen.UI.Fragments
             IocContainer.Current.LogProvider.Log(nameof(AMFMoreFragment) + ".ctor() : Start");
             try
             {
-                ResourceLocater.SharedInstance.OnResourcesUpdated += (sender) =>
+                ResourceLocater.SharedInstance.OnResourcesUpdated += m_ResourcesUpdated = (sender) =>
                 {
                     IocContainer.Current.LogProvider.Log(nameof(AMFMoreFragment) + ".ctor().OnResourcesUpdated : Start");
                     View?.Post(() =>
@@ -201,7 +202,7 @@ namespace WelteFen.UI.Fragments
                     if (m_PullToRefreshView == null)
                     {
                         IocContainer.Current.LogProvider.Log(nameof(m_PullToRefreshView) + " is null");
-                        throw new Exception("View is null");
+                        return;
                     }
 
                     m_PullToRefreshView.OnRefreshCompleted();
@@ -209,7 +210,7 @@ namespace WelteFen.UI.Fragments
                     if (IocContainer.Current.SecurityControl.CurrentUser == null)
                     {
                         IocContainer.Current.LogProvider.Log("SecurityControl.CurrentUser is null");
-                        throw new Exception("SecurityControl.CurrentUser is null");
+                        return;
                     }
 
                     if (IocContainer.Current.SecurityControl.CurrentUser != null)
@@ -244,7 +245,7 @@ namespace WelteFen.UI.Fragments
                     View.Post(() =>
                     {
                         Adapter.RefreshMenu();
-                        SetCurrentItem(IocContainer.Current.SecurityControl.CurrentUser.LastItemPath, false);
+                        SetCurrentItem(IocContainer.Current.SecurityControl.CurrentUser?.LastItemPath, false);
                     });
                 }
             }
@@ -275,7 +276,7 @@ namespace WelteFen.UI.Fragments
 
                 if (!result.Success)
                 {
-                    View.Post(() =>
+                    View?.Post(() =>
                     {
                         if (m_PullToRefreshView != null)
                         {
@@ -284,6 +285,11 @@ namespace WelteFen.UI.Fragments
                     });
                     return;
                 }
+            }
+            catch (Exception ex)
+            {
+                View?.Post(() => m_PullToRefreshView?.OnRefreshCompleted());
+                Crashes.TrackError(ex);
             }
             finally
             {
@@ -486,6 +492,7 @@ namespace WelteFen.UI.Fragments
             try
             {
                 m_PullToRefreshView = null;
+                ResourceLocater.SharedInstance.OnResourcesUpdated -= m_ResourcesUpdated;
                 AMFApp.Container.Get<IUIProvider>().WebViews.Reset();
             }
             finally

@@ -89,7 +89,7 @@ namespace WelteFen.UI.Activities
             }
             finally
             {
-                _log.Log($"{nameof(AMFActivity)}.ctor() : End", LogLevel.Info);
+                _log?.Log($"{nameof(AMFActivity)}.ctor() : End", LogLevel.Info);
             }
         }
 
@@ -190,7 +190,7 @@ namespace WelteFen.UI.Activities
         public void RequestPermissions(int RequestCode, String[] Permissions, Action<PermissionRequestCallback> CallBack)
         {
             Activity current = (Activity)AMFApp.Container.Get<IUIProvider>().CurrentContext;
-            m_PermissionCallbacks.Add(RequestCode, CallBack);
+            m_PermissionCallbacks[RequestCode] = CallBack;
             current.RequestPermissions(Permissions, RequestCode);
         }
 
@@ -225,6 +225,7 @@ namespace WelteFen.UI.Activities
                                .ShowAlert("Network Error",
                                           "Please connect to the Internet.");
                     PerformLogout();
+                    return;
                 }
                 //To check IS4 athentication ticket validation with Ticket
 
@@ -259,7 +260,7 @@ namespace WelteFen.UI.Activities
                         string token = IocContainer.Current.AuthenticationClient.RefreshToken;
                         try
                         {
-                            var httpClient2 = new System.Net.Http.HttpClient
+                            using var httpClient2 = new System.Net.Http.HttpClient
                             {
                                 BaseAddress = DorleNex.Shared.Network.ConnectionStrings.Current.IdentityServerUri
                             };
@@ -267,7 +268,7 @@ namespace WelteFen.UI.Activities
                             httpClient2.DefaultRequestHeaders.Accept.Clear();
                             httpClient2.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
                             // Get the token endpoint from the well-known configuration endpoint. 
-                            System.Net.Http.HttpResponseMessage openIdConfigResponse = await httpClient2.GetAsync("/.well-known/openid-configuration");
+                            using System.Net.Http.HttpResponseMessage openIdConfigResponse = await httpClient2.GetAsync("/.well-known/openid-configuration");
                             openIdConfigResponse.EnsureSuccessStatusCode();
                             tokenEndpoint = (string)Newtonsoft.Json.Linq.JObject.Parse(await openIdConfigResponse.Content.ReadAsStringAsync())["token_endpoint"];
                         }
@@ -277,7 +278,7 @@ namespace WelteFen.UI.Activities
                             throw;
                         }
 
-                        var httpClient = new System.Net.Http.HttpClient();
+                        using var httpClient = new System.Net.Http.HttpClient();
 
 
                         IdentityModel.Client.RefreshTokenRequest req = new IdentityModel.Client.RefreshTokenRequest
