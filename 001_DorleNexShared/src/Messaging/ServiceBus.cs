@@ -46,6 +46,9 @@ namespace DorleNex.Shared.Messaging
 
         public void Register(string EventId, Action<object, object[]> Action)
         {
+            if (EventHandlers.Any(h => h.EventId == EventId && h.EventAction == Action))
+                return;
+
             ServiceBusEventHandler Handler = new ServiceBusEventHandler
             {
                 EventId = EventId,

@@ -24,6 +24,7 @@ namespace DorleNex.Shared.Resources
                 {
                     if (resource.Contains(FileName))
                     {
+                        stream?.Dispose();
                         stream = assembly.GetManifestResourceStream(resource);
                     }
                 }

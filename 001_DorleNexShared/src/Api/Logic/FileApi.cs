@@ -46,15 +46,15 @@ namespace DorleNex.Shared.Api.Logic
 
                 _uiProvider.ShowDownloading();
 
-                var httpClient = new HttpClient();
-                var fileStream = await httpClient.GetStreamAsync(downloadUrl);
+                using var httpClient = new HttpClient();
+                using var fileStream = await httpClient.GetStreamAsync(downloadUrl);
 
                 if (fileStream == null)
                 {
                     throw new Exception("Unable to download the file");
                 }
 
-                var memStream = new System.IO.MemoryStream();
+                using var memStream = new System.IO.MemoryStream();
                 await fileStream.CopyToAsync(memStream);
 
                 _fileProvider.SaveStreamAsFile(memStream, filePath);

@@ -131,7 +131,7 @@ namespace DorleNex.Shared.Resources
 				aKey = ImageHelper.DefaultIcon;
 			}
 
-			var stream = ImageStreamForKey(aKey, setColor);
+			using var stream = ImageStreamForKey(aKey, setColor);
 			if (stream == null)
 			{
 				return null;

@@ -26,7 +26,7 @@ namespace DorleNex.Shared.Api.Functions.UI
 
             ExampleParameters = new Dictionary<string, string>
             {
-                {"Show Loading", "function(){alert('CallBack executed'); window.setTimeout(DorleNex.Native.UI.hideActiveDialog(''), 5000);},  'Downloading...'"}
+                {"Show Loading", "function(){alert('CallBack executed'); window.setTimeout(function(){DorleNex.Native.UI.hideActiveDialog('');}, 5000);},  'Downloading...'"}
             };
         }
 

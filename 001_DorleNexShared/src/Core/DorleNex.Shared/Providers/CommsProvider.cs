@@ -128,6 +128,7 @@ namespace DorleNex.Shared.Providers
             catch (Exception e)
             {
                 overlay?.Hide();
+                StopBluethoothMicrophone();
 
                 Crashes.TrackError(e, new Dictionary<string, string>()
                 {

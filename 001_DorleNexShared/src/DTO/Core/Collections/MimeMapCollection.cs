@@ -18,7 +18,7 @@ namespace DorleNex.Shared.DTO.Core.Collections
                 if (t.Extensions.Contains(Extension.ToLower()))
                     return t.MimeType;
             }
-            return "binary/octet-stream";
+            return "application/octet-stream";
         }
 
         public List<string> FindExtensions(string MimeType)

@@ -45,8 +45,8 @@ namespace DorleNex.Shared.DTO.Results
                     string WorkingItem = Item;
                     if (WorkingItem.EndsWith(","))
                         WorkingItem = WorkingItem.Remove(WorkingItem.LastIndexOf(","));
-                    Temp += "'" + WorkingItem.Replace("\\", "\\\\").Replace("'", "\\'") + "'";
-                    if (m_JSCallBackDataItems.IndexOf(WorkingItem) != m_JSCallBackDataItems.Count - 1)
+                    Temp += "'" + WorkingItem.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n") + "'";
+                    if (m_JSCallBackDataItems.IndexOf(Item) != m_JSCallBackDataItems.Count - 1)
                         Temp = Temp + ",";
                 }
                 if (Temp.EndsWith(","))

@@ -195,7 +195,7 @@ namespace DorleNex.Shared.ViewModels.Menu
                             instanceItem.Url = sUrl;
 
                             instanceItem.InstanceID = anInstanceMenuItem.InstanceKey;
-                            instanceItem.ApplicationID = aMenuItemInstance.ApplicationKey;
+                            instanceItem.ApplicationID = anInstanceMenuItem.ApplicationKey;
                             instanceItem.SubTitle = anInstanceMenuItem.InstanceName;
                             instanceItem.IsSubItem = true;
 

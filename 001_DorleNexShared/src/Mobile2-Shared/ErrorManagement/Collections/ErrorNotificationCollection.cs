@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using DorleNex.Shared.Interfaces.Storage;
 using DorleNex.Shared.Providers;
 using System.Threading.Tasks;
@@ -49,7 +50,7 @@ namespace DorleNex.Shared.ErrorManagement.Collections
         public void Reset()
         {
             IocContainer.Current.StorageProvider.Delete(m_RealFileName);
-            Items.Clear();
+            Clear();
         }
 
         public static async Task<ErrorNotificationCollection> LoadAsync(string FileName)
@@ -67,7 +68,7 @@ namespace DorleNex.Shared.ErrorManagement.Collections
         public async Task ResetAsync()
         {
             await IocContainer.Current.StorageProvider.DeleteAsync(m_RealFileName);
-            Items.Clear();
+            Clear();
         }
 
         /// <summary>
@@ -77,6 +78,7 @@ namespace DorleNex.Shared.ErrorManagement.Collections
         {
             ((List<ErrorNotification>)Items).Sort((aItem, bItem) => aItem.TimeStamp.CompareTo(bItem.TimeStamp));
             ((List<ErrorNotification>)Items).Reverse();
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
         #endregion
     }

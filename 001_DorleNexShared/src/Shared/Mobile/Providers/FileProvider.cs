@@ -443,7 +443,7 @@ namespace DorleNex.Shared.Providers
                 {
                     try
                     {
-                        if (Item.Name != values[0])
+                        if (filename != values[0])
                         {
                             var newName = values[0];
 

@@ -1,3 +1,4 @@
+using DorleNex.Shared.DTO.Core.Collections;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Imaging;
 using DorleNex.Shared.Interfaces;
@@ -36,7 +37,7 @@ namespace DorleNex.Shared.Providers
 
                             Name = Path.GetFileName(path),
 
-                            MimeType = request.MimeTypes[0]
+                            MimeType = MimeMapCollection.StandardMimeTypes.FindMimeType(Path.GetExtension(path).TrimStart('.'))
                         };
 
                         image.Length = image.Data.Length;
