@@ -19,7 +19,7 @@ namespace DorleNex.Shared.ErrorManagement
         public string SubTitle { get; set; }
         public DateTime TimeStamp { get; set; }
         public ErrorLogDetailCollection Errors { get; set; }
-        public string Date { get { return TimeStamp.ToString("dd/MM/yyyy"); } }
+        public string Date { get { return TimeStamp.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture); } }
         public string Time { get { return TimeStamp.ToString("HH:mm:ss", CultureInfo.InvariantCulture); } }
         #endregion
     }

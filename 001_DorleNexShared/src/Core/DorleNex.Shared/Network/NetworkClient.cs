@@ -139,7 +139,7 @@ namespace DorleNex.Shared.Network
 
                 try
                 {
-                    var response = await Client.ExecuteTaskAsync<AuthenticateResponse>(request);
+                    var response = await Client.ExecuteTaskAsync<AuthenticateResponse>(request, cancelToken);
 
                     if (response.StatusCode == System.Net.HttpStatusCode.OK && response.Data != null)
                     {

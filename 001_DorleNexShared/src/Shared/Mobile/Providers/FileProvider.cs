@@ -345,7 +345,7 @@ namespace DorleNex.Shared.Providers
 
         public void Duplicate(FileSystemItem Item, String NewName)
         {
-            var folderpath = Item.Path.Substring(0, Item.Path.IndexOf(Item.Name));
+            var folderpath = Item.Path.Substring(0, Item.Path.LastIndexOf(Item.Name));
 
             var newpath = this.Combine(folderpath, NewName);
 
@@ -385,7 +385,7 @@ namespace DorleNex.Shared.Providers
 
         public Byte[] LoadFileAsByteArray(string Path)
         {
-            var stream = this.LoadFileAsStream(Path);
+            using var stream = this.LoadFileAsStream(Path);
 
             if (stream == null) return null;
 
