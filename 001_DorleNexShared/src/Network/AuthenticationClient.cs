@@ -6,7 +6,7 @@ using DorleNex.Shared.Control;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Responses;
 using DorleNex.Shared.Resources;
-using DorleNex.Shared._Interfaces.Network;
+using DorleNex.Shared.Interfaces.Network;
 using Newtonsoft.Json;
 
 namespace DorleNex.Shared.Network

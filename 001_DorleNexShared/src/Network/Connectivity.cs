@@ -1,4 +1,4 @@
-using DorleNex.Shared._Interfaces.Network;
+using DorleNex.Shared.Interfaces.Network;
 using Plugin.Connectivity;
 
 namespace DorleNex.Shared.Network

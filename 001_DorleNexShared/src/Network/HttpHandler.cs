@@ -2,7 +2,7 @@ using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using DorleNex.Shared._Interfaces.Network;
+using DorleNex.Shared.Interfaces.Network;
 
 namespace DorleNex.Shared.Network
 {

@@ -2,10 +2,9 @@ using System;
 using SimpleInjector;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.Control;
-using DorleNex.Shared.API.Logic;
+using DorleNex.Shared.Api.Logic;
 using System.Runtime.CompilerServices;
 using DorleNex.Shared.Interfaces.Authentication;
-using DorleNex.Shared.Api.Logic;
 using DorleNex.Shared.Messaging;
 
 namespace DorleNex.Shared.Bootstrapping

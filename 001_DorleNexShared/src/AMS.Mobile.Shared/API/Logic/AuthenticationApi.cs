@@ -4,7 +4,7 @@ using DorleNex.Shared.DTO.Interfaces;
 using DorleNex.Shared.Interfaces.Authentication;
 using DorleNex.Shared.Providers;
 
-namespace DorleNex.Shared.API.Logic
+namespace DorleNex.Shared.Api.Logic
 {
     public class AuthenticationApi : IAuthenticationApi
     {

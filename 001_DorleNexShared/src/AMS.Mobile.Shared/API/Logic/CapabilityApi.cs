@@ -1,11 +1,11 @@
-using DorleNex.Shared.API.Logic;
+using DorleNex.Shared.Api.Logic;
 using DorleNex.Shared.DTO.Interfaces;
 using DorleNex.Shared.DTO.Functions.Collections;
 using DorleNex.Shared.Providers;
 using Newtonsoft.Json;
 using DorleNex.Shared.DTO.Results;
 
-namespace DorleNex.Shared.API.Logic
+namespace DorleNex.Shared.Api.Logic
 {
     internal class CapabilityApi : Interfaces.Capability.ICapabilityApi
     {

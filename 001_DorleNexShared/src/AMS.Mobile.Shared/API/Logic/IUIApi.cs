@@ -1,7 +1,7 @@
 using DorleNex.Shared.DTO.Functions.Collections;
 using DorleNex.Shared.DTO.Interfaces;
 
-namespace DorleNex.Shared.API.Logic
+namespace DorleNex.Shared.Api.Logic
 {
     public interface IUIApi
     {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DorleNex.Shared.API.Logic;
+using DorleNex.Shared.Api.Logic;
 using DorleNex.Shared.DTO.Interfaces;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.DTO.Functions.Collections;
@@ -16,7 +16,7 @@ using DorleNex.Shared.Helpers;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Results;
 
-namespace DorleNex.Shared.API.Logic
+namespace DorleNex.Shared.Api.Logic
 {
     public class UIApi : IUIApi
     {

@@ -20,7 +20,7 @@ namespace DorleNex.Shared.Api.Functions.UI
 
             Action = (container, handler, parameters) =>
             {
-                container.NewContainer.Get<Shared.API.Logic.IUIApi>().HandleRequestUpdateBadgeCounts(handler, parameters);
+                container.NewContainer.Get<Shared.Api.Logic.IUIApi>().HandleRequestUpdateBadgeCounts(handler, parameters);
             };
 
             ExampleParameters = new Dictionary<string, string>

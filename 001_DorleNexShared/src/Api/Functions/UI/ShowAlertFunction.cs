@@ -18,7 +18,7 @@ namespace DorleNex.Shared.Api.Functions.UI
 
             Action = (container, handler, parameters) =>
             {
-                container.NewContainer.Get<Shared.API.Logic.IUIApi>().HandleShowAlert(handler, parameters);
+                container.NewContainer.Get<Shared.Api.Logic.IUIApi>().HandleShowAlert(handler, parameters);
             };
 
             Parameters.Add(AMFunctionDefinition.StandardParameters.CallBackParameter);

@@ -19,7 +19,7 @@ namespace DorleNex.Shared.Api.Functions.UI
 
             Action = (container, handler, parameters) =>
             {
-                container.NewContainer.Get<Shared.API.Logic.IUIApi>().HandleShowErrorNotifier(handler, parameters);
+                container.NewContainer.Get<Shared.Api.Logic.IUIApi>().HandleShowErrorNotifier(handler, parameters);
             };
 
             Parameters.Add(AMFunctionDefinition.StandardParameters.CallBackParameter);

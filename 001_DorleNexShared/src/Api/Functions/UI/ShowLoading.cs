@@ -18,7 +18,7 @@ namespace DorleNex.Shared.Api.Functions.UI
 
             Action = (container, handler, parameters) =>
             {
-                container.NewContainer.Get<Shared.API.Logic.IUIApi>().HandleShowWorkingDialog(handler, parameters);
+                container.NewContainer.Get<Shared.Api.Logic.IUIApi>().HandleShowWorkingDialog(handler, parameters);
             };
 
             Parameters.Add(AMFunctionDefinition.StandardParameters.CallBackParameter);

@@ -4,7 +4,7 @@ using System.Net;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
-using DorleNex.Shared._Interfaces.Network;
+using DorleNex.Shared.Interfaces.Network;
 using DorleNex.Shared.Control;
 using DorleNex.Shared.DTO.Functions.Collections;
 using DorleNex.Shared.DTO.Imaging;

@@ -1,4 +1,4 @@
-using DorleNex.Shared.API.Logic;
+using DorleNex.Shared.Api.Logic;
 using DorleNex.Shared.DTO.Functions;
 using DorleNex.Shared.DTO.Functions.Collections;
 using DorleNex.Shared.DTO.Interfaces;

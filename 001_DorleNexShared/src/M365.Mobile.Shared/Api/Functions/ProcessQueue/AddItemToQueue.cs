@@ -1,5 +1,5 @@
 using DorleNex.Shared.Api.Functions.ProcessQueue;
-using DorleNex.Shared.API.Logic;
+using DorleNex.Shared.Api.Logic;
 using DorleNex.Shared.DTO.Functions;
 using DorleNex.Shared.DTO.Functions.Collections;
 using DorleNex.Shared.DTO.Interfaces;

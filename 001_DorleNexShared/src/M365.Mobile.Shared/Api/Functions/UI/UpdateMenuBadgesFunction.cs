@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DorleNex.Shared.API.Logic;
+using DorleNex.Shared.Api.Logic;
 using DorleNex.Shared.DTO.Functions;
 using DorleNex.Shared.DTO.Functions.Collections;
 using DorleNex.Shared.DTO.Interfaces;

@@ -1,4 +1,4 @@
-namespace DorleNex.Shared._Interfaces.Network
+namespace DorleNex.Shared.Interfaces.Network
 {
 	public interface IConnectivity
 	{

@@ -3,7 +3,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 
-namespace DorleNex.Shared._Interfaces.Network
+namespace DorleNex.Shared.Interfaces.Network
 {
 	public interface IHttpHandler
 	{

@@ -1,6 +1,6 @@
 using RestSharp;
 
-namespace DorleNex.Shared._Interfaces.Network
+namespace DorleNex.Shared.Interfaces.Network
 {
 	public interface IRestClientFactory
 	{
