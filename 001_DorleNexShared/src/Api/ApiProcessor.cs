@@ -51,15 +51,15 @@ namespace DorleNex.Shared.Api
                     throw new Exception("Invalid url schema");
                 }
                 var path = request.Replace("amsapi://", "");
-                var split = path.Split('/');
-                if (split.Length != 2)
+                var pathParts = path.Split('/');
+                if (pathParts.Length != 2)
                 {
                     throw new Exception("Invalid url schema");
                 }
-                var category = split[0];
-                var functionsString = split[1].Split('?');
-                var functionId = functionsString[0];
-                var query = functionsString[1];
+                var category = pathParts[0];
+                var functionAndQuery = pathParts[1].Split('?');
+                var functionId = functionAndQuery[0];
+                var query = functionAndQuery[1];
 
                 var categoryObject = StandardFunctions.AvailableCategories[category];
                 // perform request.

@@ -107,9 +107,9 @@ namespace DorleNex.Shared.Api
                 return $"DorleNex.Native.isMenuVisible = {lValue};";
             }
 
-            public static string UpdateHarnessVersion(Version apiVersion)
+            public static string UpdateHarnessVersion(Version harnessVersion)
             {
-                return $"DorleNex.Native.harnessVersion = '{apiVersion.ToString()}';";
+                return $"DorleNex.Native.harnessVersion = '{harnessVersion.ToString()}';";
             }
 
             public static string SetStatus(string status)

@@ -7,26 +7,26 @@ namespace DorleNex.Shared.Control
     /// </summary>
     public class ThreadingControl : IThreadingControl
     {
-        private CancellationTokenSource m_SharedCancelToken = null;
+        private CancellationTokenSource m_SharedCancelTokenSource = null;
 
         public CancellationToken SharedCancelToken
         {
             get
             {
-                if (m_SharedCancelToken == null)
+                if (m_SharedCancelTokenSource == null)
                 {
-                    m_SharedCancelToken = new CancellationTokenSource();
+                    m_SharedCancelTokenSource = new CancellationTokenSource();
                 }
-                return m_SharedCancelToken.Token;
+                return m_SharedCancelTokenSource.Token;
             }
         }
 
         public void CancelTasks()
         {
-            if (m_SharedCancelToken != null)
+            if (m_SharedCancelTokenSource != null)
             {
-                m_SharedCancelToken.Cancel();
-                m_SharedCancelToken = null;
+                m_SharedCancelTokenSource.Cancel();
+                m_SharedCancelTokenSource = null;
             }
         }
 

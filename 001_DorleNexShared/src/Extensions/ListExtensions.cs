@@ -5,18 +5,18 @@ namespace DorleNex.Shared.Extensions
 {
     public static class ListExtensions
     {
-        public static List<int> ConvertToIntList(this List<object> List)
+        public static List<int> ConvertToIntList(this List<object> Items)
         {
-            List<int> Temp = new List<int>();
-            foreach(Object Item in List)
+            List<int> Result = new List<int>();
+            foreach(Object Item in Items)
             {
                 try
                 {
-                    Temp.Add(Item.ToInt());
+                    Result.Add(Item.ToInt());
                 }
                 catch { }
             }
-            return Temp;
+            return Result;
         }
     }
 }

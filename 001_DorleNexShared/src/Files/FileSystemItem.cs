@@ -45,9 +45,9 @@ namespace DorleNex.Shared.Files
             get
             {
                 if (Type == FSType.Directory) return string.Empty;
-                long Temp = Size / 1000;
-                if (Temp < 0) Temp = 0;
-                return string.Format("{0}kb, modified {1}", Temp, Modified.ToString("dd-MM-yyyy"));
+                long Kilobytes = Size / 1000;
+                if (Kilobytes < 0) Kilobytes = 0;
+                return string.Format("{0}kb, modified {1}", Kilobytes, Modified.ToString("dd-MM-yyyy"));
             }
         }
         public bool Selected

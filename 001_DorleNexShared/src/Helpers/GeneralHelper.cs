@@ -36,22 +36,22 @@ namespace DorleNex.Shared.Helpers
         #region Public Static Methods
         public static string StringFromBase64String(string data)
         {
-            string Temp = string.Empty;
+            string Text = string.Empty;
 
             try
             {
                 var Bytes = Convert.FromBase64String(data);
                 // Convert UTF8 Array to String.
-                Temp = Encoding.UTF8.GetString(Bytes, 0, Bytes.Length);
+                Text = Encoding.UTF8.GetString(Bytes, 0, Bytes.Length);
 
                 //Need to ensure no extra random characters are sent through to the UI side and that they appear at
                 //the provider level
-                Temp = Temp.Replace("%3A", ":");
+                Text = Text.Replace("%3A", ":");
             }
             catch (Exception)
             {
             }
-            return Temp;
+            return Text;
         }
 
         public static Uri UriFromBase64String(string data)

@@ -8,16 +8,16 @@ namespace DorleNex.Shared.Network
 {
     public class HttpHandler : IHttpHandler
     {
-        private HttpClient _instance { get; set; }
+        private HttpClient _httpClient { get; set; }
         private Uri _baseAddress { get; set; }
 
         public HttpHandler()
         {
-            _instance = new HttpClient();
+            _httpClient = new HttpClient();
         }
         public async Task<HttpResponseMessage> GetAsync(string url)
         {
-            return await _instance.GetAsync(_baseAddress?.ToString() + url);
+            return await _httpClient.GetAsync(_baseAddress?.ToString() + url);
         }
 
         public void SetBaseAddress(Uri uri)
@@ -27,7 +27,7 @@ namespace DorleNex.Shared.Network
 
         public void AddAuthorisationHeader(AuthenticationHeaderValue authenticationHeaderValue)
         {
-            _instance.DefaultRequestHeaders.Authorization = authenticationHeaderValue;
+            _httpClient.DefaultRequestHeaders.Authorization = authenticationHeaderValue;
         }
     }
 }

@@ -134,8 +134,8 @@ namespace DorleNex.Shared.Network
                 }
 
                 var request = new RestRequest("api/v1/security/authenticateticket", Method.POST);
-                var x = new AuthenticateTicketRequest { Ticket = securityTicket };
-                request.AddJsonBody(x);
+                var ticketRequest = new AuthenticateTicketRequest { Ticket = securityTicket };
+                request.AddJsonBody(ticketRequest);
 
                 try
                 {
@@ -185,7 +185,7 @@ namespace DorleNex.Shared.Network
 
                 request.AddParameter("ticket", _securityControl.CurrentUser.SecurityTicket, ParameterType.QueryString);
 
-                var x = new RegisterDeviceRequest
+                var registerRequest = new RegisterDeviceRequest
                 {
                     DeviceId = deviceDetails.DeviceID,
                     DeviceName = deviceDetails.DeviceName,
@@ -199,7 +199,7 @@ namespace DorleNex.Shared.Network
                     UserId = _securityControl.CurrentUser.UserID.ToString()
                 };
 
-                request.AddJsonBody(x);
+                request.AddJsonBody(registerRequest);
 
                 var WSResult = new NetworkResult
                 {
@@ -262,15 +262,15 @@ namespace DorleNex.Shared.Network
 
                         if (data.Errors.Count > 0)
                         {
-                            var n = new ErrorNotification
+                            var notification = new ErrorNotification
                             {
                                 Title = "Updating Menu Failed",
                                 SubTitle = "One or more applications failed to load correctly"
                             };
 
-                            n.Errors.Add(data.Errors);
+                            notification.Errors.Add(data.Errors);
 
-                            await IocContainer.Current.ErrorManagementControl.AddAsync(n);
+                            await IocContainer.Current.ErrorManagementControl.AddAsync(notification);
                         }
                     }
                     else
@@ -310,18 +310,18 @@ namespace DorleNex.Shared.Network
                     return null;
                 }
 
-                var r = new ImageObject
+                var image = new ImageObject
                 {
                     Filename = string.Empty
                 };
 
                 if (response != null)
                 {
-                    r.Filename = $"{key}.png";
-                    r.Data = response.RawBytes;
+                    image.Filename = $"{key}.png";
+                    image.Data = response.RawBytes;
                 }
 
-                return r;
+                return image;
             }
             catch (Exception)
             {
@@ -387,23 +387,23 @@ namespace DorleNex.Shared.Network
 
                 var base64 = Convert.ToBase64String(System.IO.File.ReadAllBytes(audio), Base64FormattingOptions.None);
 
-                var request = new GoogleSpeechToTextRequest
+                var speechRequest = new GoogleSpeechToTextRequest
                 {
                     Audio = new Audio { Content = base64 },
                     Config = new Config { LanguageCode = language }
                 };
 
 
-                var x = new RestRequest("v1/speech:recognize", Method.POST);
+                var request = new RestRequest("v1/speech:recognize", Method.POST);
 
-                x.AddQueryParameter("alt", "json");
-                x.AddQueryParameter("key", apiKey);
+                request.AddQueryParameter("alt", "json");
+                request.AddQueryParameter("key", apiKey);
 
-                x.AddParameter("application/json", JsonConvert.SerializeObject(request), ParameterType.RequestBody);
+                request.AddParameter("application/json", JsonConvert.SerializeObject(speechRequest), ParameterType.RequestBody);
 
-                x.Timeout = 30000;
+                request.Timeout = 30000;
 
-                var response = await cloudClient.ExecuteTaskAsync<GoogleCloudResult>(x);
+                var response = await cloudClient.ExecuteTaskAsync<GoogleCloudResult>(request);
 
                 return JsonConvert.DeserializeObject<GoogleCloudResult>(response.Content);
 
@@ -477,19 +477,19 @@ namespace DorleNex.Shared.Network
             _logProvider.Log("Shared: NetworkClient.ExtractSettings(ApplicationMenuConfiguration Data) : Start", LogLevel.Verbose);
             try
             {
-                var r = new ApplicationFeatureCollectionDTO();
+                var settings = new ApplicationFeatureCollectionDTO();
 
                 foreach (var feature in data.Features)
                 {
-                    var Group = feature.Tags["Group"];
+                    var group = feature.Tags["Group"];
 
-                    if (Group != null && Group.Key.ToLower().Equals("settings"))
+                    if (group != null && group.Key.ToLower().Equals("settings"))
                     {
-                        r.Add(feature);
+                        settings.Add(feature);
                     }
                 }
 
-                return r;
+                return settings;
             }
             finally
             {
@@ -561,9 +561,9 @@ namespace DorleNex.Shared.Network
                     {
                         try
                         {
-                            var NetworkFault = JsonConvert.DeserializeObject<NetworkFault>(content);
+                            var fault = JsonConvert.DeserializeObject<NetworkFault>(content);
 
-                            wsResult.Message = NetworkFault.Message;
+                            wsResult.Message = fault.Message;
                         }
                         catch
                         {

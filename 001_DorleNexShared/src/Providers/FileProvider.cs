@@ -170,7 +170,7 @@ namespace DorleNex.Shared.Providers
                 }
                 else
                 {
-                    IocContainer.Current.UIProvider.ShowFileDialog("Save To", FileSelectionMode.Folders, null, (path, filename) =>
+                    IocContainer.Current.UIProvider.ShowFileDialog("Save To", FileSelectionMode.Folders, null, (path, selectedFileName) =>
                     {                        
                         try
                         {
@@ -184,7 +184,7 @@ namespace DorleNex.Shared.Providers
                             }
                             else
                             { 
-                                var new_filename = String.IsNullOrWhiteSpace(filename) ? fileName : filename;
+                                var new_filename = String.IsNullOrWhiteSpace(selectedFileName) ? fileName : selectedFileName;
 
                                 var folderPath = this.Combine(path, new_filename);
 
@@ -408,7 +408,7 @@ namespace DorleNex.Shared.Providers
             return Filename.Substring(pos);
         }
 
-        public static String GetFilename(String Filename)
+        public static String GetFileNameWithoutExtension(String Filename)
         {
             var pos = Filename.LastIndexOf(".");
 
@@ -431,7 +431,7 @@ namespace DorleNex.Shared.Providers
             {
                 extension = FileProvider.GetExtension(filename);
 
-                filename = FileProvider.GetFilename(filename);
+                filename = FileProvider.GetFileNameWithoutExtension(filename);
             }
 
             IocContainer.Current.UIProvider.ShowEntryAlert(
@@ -449,7 +449,7 @@ namespace DorleNex.Shared.Providers
 
                             if (Item.Type == FSType.File)
                             {
-                                newName = GetFilename(newName) + extension;
+                                newName = GetFileNameWithoutExtension(newName) + extension;
                             }
 
                             IocContainer.Current.FileProvider.Rename(Item, newName);

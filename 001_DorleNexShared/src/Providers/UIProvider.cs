@@ -248,9 +248,9 @@ namespace DorleNex.Shared.Providers
         {
             Guid Key = new Guid(formId);
             if (!FormStore.ContainsKey(Key)) return null;
-            object Temp = FormStore[Key];
+            object Form = FormStore[Key];
             FormStore.Remove(Key);
-            return Temp as Page;
+            return Form as Page;
         }
 
         public void BeginOnUiThread(Action action)
@@ -282,11 +282,11 @@ namespace DorleNex.Shared.Providers
         {
             if(_historyProvider.History.Count != 0)
             {
-                var count = _historyProvider.History.Count-1;
-                var item = _historyProvider.History[count];
+                var lastIndex = _historyProvider.History.Count-1;
+                var item = _historyProvider.History[lastIndex];
                 MenuController?.SelectItem(item);
                 // selecting pushed the page we left; drop it with the item
-                _historyProvider.History.RemoveRange(count, _historyProvider.History.Count-count);
+                _historyProvider.History.RemoveRange(lastIndex, _historyProvider.History.Count-lastIndex);
             }
         }
 

@@ -97,8 +97,8 @@ namespace DorleNex.Shared.Resources
             if (String.IsNullOrWhiteSpace(imagefile) && ResourceLocater.IsSet)
             {
                 // not in the built-in list, try to find it through the resource locater
-                var finIconStream = ResourceLocater.SharedInstance.FindImageWithKey(image, SetColor);
-                if ((finIconStream != null) && (finIconStream.Length > 0)) return finIconStream;
+                var foundIconStream = ResourceLocater.SharedInstance.FindImageWithKey(image, SetColor);
+                if ((foundIconStream != null) && (foundIconStream.Length > 0)) return foundIconStream;
                 // if the icon is not available yet, schedule it for download and use the default icon this time
                 var iconRequest = new Data.IconRequest();
                 iconRequest.IconKey = image;

@@ -72,13 +72,13 @@ namespace DorleNex.Shared.Security
 		{
 			get 
 			{ 
-				var v = DataStore["dae9eef5-86db-42f4-baf4-ad80aaf85618"];
-				if (v == null)
+				var storedMode = DataStore["dae9eef5-86db-42f4-baf4-ad80aaf85618"];
+				if (storedMode == null)
 				{
 					DataStore["dae9eef5-86db-42f4-baf4-ad80aaf85618"] = (int)MenuGroupIngType.None;
-					v = (int)MenuGroupIngType.None;
+					storedMode = (int)MenuGroupIngType.None;
 				}
-				return (MenuGroupIngType)v; 
+				return (MenuGroupIngType)storedMode; 
 			}
 			set 
 			{ 

@@ -215,9 +215,9 @@ namespace DorleNex.Shared.UI
                     AMFMenuContainer aReturnCont = new AMFMenuContainer(_log);
                     foreach (AMFMenuSection aSection in Sections)
                     {
-                        AMFMenuSection aSection2 = new AMFMenuSection();
-                        aSection2.Label = aSection.Label;
-                        aSection2.Identity = aSection.Identity;
+                        AMFMenuSection aExpandedSection = new AMFMenuSection();
+                        aExpandedSection.Label = aSection.Label;
+                        aExpandedSection.Identity = aSection.Identity;
                         foreach (AMFMenuItem aItem in aSection.MenuItems)
                         {
                             if (aItem is AMFMenuInstanceContentItem)
@@ -225,25 +225,25 @@ namespace DorleNex.Shared.UI
                                 AMFMenuInstanceContentItem aIt = (aItem as AMFMenuInstanceContentItem);
                                 if (aIt.SubItems.Count == 0)
                                 {
-                                    aSection2.MenuItems.Add(aIt);
+                                    aExpandedSection.MenuItems.Add(aIt);
                                     continue;
                                 }
                                 if (aIt.IsExpanded)
                                 {
-                                    aSection2.MenuItems.Add(aIt);
+                                    aExpandedSection.MenuItems.Add(aIt);
                                     foreach (AMFMenuItem aInnerIt in aIt.SubItems)
                                     {
                                         aInnerIt.IsSubItem = true;
-                                        aSection2.MenuItems.Add(aInnerIt);
+                                        aExpandedSection.MenuItems.Add(aInnerIt);
                                     }
                                     continue;
                                 }
-                                aSection2.MenuItems.Add(aIt);
+                                aExpandedSection.MenuItems.Add(aIt);
                                 continue;
                             }
-                            aSection2.MenuItems.Add(aItem);
+                            aExpandedSection.MenuItems.Add(aItem);
                         }
-                        aReturnCont.Sections.Add(aSection2);
+                        aReturnCont.Sections.Add(aExpandedSection);
                     }
                     return aReturnCont;
                 }

@@ -49,7 +49,7 @@ namespace DorleNex.Shared.UI
         private string m_SubTitle;
         private AMFMenuItemType m_ItemType;
         private string m_IconID;
-        private AMFMenuItemCollection m_Items;
+        private AMFMenuItemCollection m_SubItems;
         private int m_BadgeCount;
         private bool m_IsSelected;
         private ILogProvider _log;
@@ -114,15 +114,15 @@ namespace DorleNex.Shared.UI
         public AMFMenuItemCollection SubItems {
             get
             {
-                if (m_Items == null)
+                if (m_SubItems == null)
                 {
-                    m_Items = new AMFMenuItemCollection();
+                    m_SubItems = new AMFMenuItemCollection();
                 }
-                return this.m_Items;
+                return this.m_SubItems;
             }
             set
             {
-                this.m_Items = value;
+                this.m_SubItems = value;
             }
         }
 

@@ -9,17 +9,17 @@ namespace DorleNex.Shared.Api.Logic
 {
     internal class CapabilityApi : Interfaces.Capability.ICapabilityApi
     {
-        readonly ICapabilityProvider CapabilityProvider;
+        readonly ICapabilityProvider _capabilityProvider;
 
         public CapabilityApi(ICapabilityProvider capabilityProvider)
         {
-            CapabilityProvider = capabilityProvider;
+            _capabilityProvider = capabilityProvider;
         }
 
         public void HandleGetSupportedFunctions(IAMFFunctionDelegate handler, AMFParameterValueCollection parameters)
         {
             // execute and return 
-            var results = this.CapabilityProvider.GetSupportedFunctions();
+            var results = this._capabilityProvider.GetSupportedFunctions();
             var result = new ActionResult
             {
                 JSCallBackName = parameters.JSCallBackName

@@ -42,7 +42,7 @@ namespace DorleNex.Shared.Api.Logic
                 }
             }
 
-            _uiProvider.PresentChoice("Choose source", availableChoices.ToArray(), (result) =>
+            _uiProvider.PresentChoice("Choose source", availableChoices.ToArray(), (selectedIndex) =>
             {
                 ImageRequest imageRequest = new ImageRequest();
 
@@ -56,9 +56,9 @@ namespace DorleNex.Shared.Api.Logic
 
                 List<string> mimeTypesToAppend = new List<string>();
 
-                foreach (string pType in valueFileTypes.Split(',').Select(t => t.Trim()))
+                foreach (string fileType in valueFileTypes.Split(',').Select(t => t.Trim()))
                 {
-                    mimeTypesToAppend.Add(pType.Contains("/") ? pType : MimeMapCollection.StandardMimeTypes.FindMimeType(pType));
+                    mimeTypesToAppend.Add(fileType.Contains("/") ? fileType : MimeMapCollection.StandardMimeTypes.FindMimeType(fileType));
                 }
 
                 imageRequest.MimeTypes = mimeTypesToAppend.ToArray();
@@ -86,13 +86,13 @@ namespace DorleNex.Shared.Api.Logic
                     HandleImageSelection(handler, parameters, (data == null), data);
                 };
 
-                if (result == offeredSources.Count || result == -1)
+                if (selectedIndex == offeredSources.Count || selectedIndex == -1)
                 {
                     HandleImageSelection(handler, parameters, true, null);
                     return;
                 }
 
-                switch (offeredSources[result])
+                switch (offeredSources[selectedIndex])
                 {
                     case ImageSources.Camera:
                         _imagingProvider.FromCamera(imageRequest, handleSelection);

@@ -47,11 +47,11 @@ namespace DorleNex.Shared.Api.Logic
 
         public void HandleDidGoBack(IAMFFunctionDelegate handler, AMFParameterValueCollection parameters)
         {
-            var success = parameters.ValueForParameter("handled");
-            if (string.IsNullOrWhiteSpace(success))
+            var handled = parameters.ValueForParameter("handled");
+            if (string.IsNullOrWhiteSpace(handled))
                 return;
 
-            if (success.ToLower().Equals("true"))
+            if (handled.ToLower().Equals("true"))
                 return;
 
             _uiProvider.NavigateBackward();
@@ -146,20 +146,20 @@ namespace DorleNex.Shared.Api.Logic
                 if (!int.TryParse(value, out intValue))
                     intValue = 0;
 
-                var pair = new BadgeCount
+                var badgeCount = new BadgeCount
                 {
                     Key = functionID,
                     Instance = new InstanceDTO { Key = instanceID },
                     Count = intValue
                 };
 
-                _uiProvider.UpdateMenuBadge(pair);
+                _uiProvider.UpdateMenuBadge(badgeCount);
 
                 // this is a potentially long running task and thus doesn't need to wait.
                 Task.Factory.StartNew(() =>
                 {
                     // update current user and save it
-                    IocContainer.Current.SecurityControl.CurrentUser.BadgeCounts.UpdateBadgeCount(pair);
+                    IocContainer.Current.SecurityControl.CurrentUser.BadgeCounts.UpdateBadgeCount(badgeCount);
                     IocContainer.Current.SecurityControl.CurrentUser.BadgeCounts.Synchronise();
                 });
             }

@@ -124,14 +124,14 @@ namespace DorleNex.Shared.DTO.Functions
         {
             get
             {
-                var overridables = new AMFunctionDefinitionCollection();
+                var nonOverridables = new AMFunctionDefinitionCollection();
 
                 foreach (var function in Functions.Where(function => function.IsOverridable.Equals(false)))
                 {
-                    overridables.Add(function);
+                    nonOverridables.Add(function);
                 }
 
-                return overridables;
+                return nonOverridables;
             }
         }
 

@@ -138,13 +138,13 @@ namespace DorleNex.Shared.DTO.Imaging
             size.Width = ImageWidth;
             size.Height = ImageHeight;
 
-            var landScaped = ImageWidth > ImageHeight ? 0 : 1;
-            var requestLandscape = Width > Height ? 0 : Width < Height ? 1 : landScaped;
+            var imageOrientation = ImageWidth > ImageHeight ? 0 : 1;
+            var requestOrientation = Width > Height ? 0 : Width < Height ? 1 : imageOrientation;
 
-            var imageLongest = (landScaped == requestLandscape) ? ImageWidth : ImageHeight;
-            var imageShortest = (landScaped == requestLandscape) ? ImageHeight : ImageWidth;
-            var requestLongest = (landScaped == requestLandscape) ? Width : Height;
-            var requestShortest = (landScaped == requestLandscape) ? Height : Width;
+            var imageLongest = (imageOrientation == requestOrientation) ? ImageWidth : ImageHeight;
+            var imageShortest = (imageOrientation == requestOrientation) ? ImageHeight : ImageWidth;
+            var requestLongest = (imageOrientation == requestOrientation) ? Width : Height;
+            var requestShortest = (imageOrientation == requestOrientation) ? Height : Width;
 
             switch (ResizeMode)
             {

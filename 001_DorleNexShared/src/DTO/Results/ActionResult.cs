@@ -39,19 +39,19 @@ namespace DorleNex.Shared.DTO.Results
             get
             {
                 //  construct a string of the JSCallBackData
-                string Temp = string.Empty;
+                string arguments = string.Empty;
                 foreach (string Item in JSCallBackDataItems)
                 {
                     string WorkingItem = Item;
                     if (WorkingItem.EndsWith(","))
                         WorkingItem = WorkingItem.Remove(WorkingItem.LastIndexOf(","));
-                    Temp += "'" + WorkingItem.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n") + "'";
+                    arguments += "'" + WorkingItem.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n") + "'";
                     if (m_JSCallBackDataItems.IndexOf(Item) != m_JSCallBackDataItems.Count - 1)
-                        Temp = Temp + ",";
+                        arguments = arguments + ",";
                 }
-                if (Temp.EndsWith(","))
-                    Temp = Temp.Remove(Temp.LastIndexOf(","));
-                return string.Format("{0}({1})", JSCallBackName, Temp);
+                if (arguments.EndsWith(","))
+                    arguments = arguments.Remove(arguments.LastIndexOf(","));
+                return string.Format("{0}({1})", JSCallBackName, arguments);
             }
         }
         #endregion

@@ -14,8 +14,8 @@ namespace DorleNex.Shared.ErrorManagement.Collections
         #region Public Methods
         public void Add(List<DTO.Network.Menu.ApplicationFeatureError> Errors)
         {
-            foreach (DTO.Network.Menu.ApplicationFeatureError Temp in Errors)
-                Items.Add(Temp);
+            foreach (DTO.Network.Menu.ApplicationFeatureError Error in Errors)
+                Items.Add(Error);
         }
         #endregion
     }

@@ -20,10 +20,10 @@ namespace DorleNex.Shared.Files.Collections
         {
             get
             {
-                foreach(FileSystemItem Temp in Items)
+                foreach(FileSystemItem Item in Items)
                 {
-                    if (Temp.Name.ToLower().Equals(Name.ToLower()))
-                        return Temp;
+                    if (Item.Name.ToLower().Equals(Name.ToLower()))
+                        return Item;
                 }
                 return null;
             }

@@ -62,19 +62,19 @@ namespace DorleNex.Shared.UI.AMFForms
 				ToolbarItems.Add(closeButton);
 			}
 
-			ToolbarItem settingsButton = new ToolbarItem
+			ToolbarItem clearButton = new ToolbarItem
 			{
 				Text = "Clear",
 				Order = ToolbarItemOrder.Secondary,
 				Icon = GeneralHelper.OnPlatform("", "", "Assets/AppBar/delete.png")
 			};
-			settingsButton.Command = new Command(async () =>
+			clearButton.Command = new Command(async () =>
 			{
 				await mViewModel.ClearAsync();
 				LoadList();
 			});
 
-			ToolbarItems.Add(settingsButton);
+			ToolbarItems.Add(clearButton);
 
 			mTableView = new AMFTableView() { Intent = TableIntent.Menu };
 			LoadList();

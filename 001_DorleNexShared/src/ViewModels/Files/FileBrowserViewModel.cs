@@ -257,8 +257,8 @@ namespace DorleNex.Shared.ViewModels.Files
                             }
                             else
                             {
-                                string t = _fileProvider.Combine(CurrentPath, values[0]);
-                                if (_fileProvider.FileExists(t))
+                                string newTarget = _fileProvider.Combine(CurrentPath, values[0]);
+                                if (_fileProvider.FileExists(newTarget))
                                 {
                                     throw new Exception(string.Format("A file named {0} already exists in the selected location", values[0]));
                                 }
@@ -434,7 +434,7 @@ namespace DorleNex.Shared.ViewModels.Files
         /// </summary>
         public void MoveSelectedFiles(Action<bool> OnCompletionAction)
         {
-            _uiProvider.ShowFileBrowser("Move To", FileSelectionMode.Folders, (targetPath, sourcePath)=> 
+            _uiProvider.ShowFileBrowser("Move To", FileSelectionMode.Folders, (targetPath, selectedFileName)=> 
             {
                 try
                 {

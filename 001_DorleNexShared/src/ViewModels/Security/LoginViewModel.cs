@@ -279,11 +279,11 @@ namespace DorleNex.Shared.ViewModels.Security
             // If this is a new device
             if (string.IsNullOrWhiteSpace(_securityControl.CurrentUser.InstallationID))
             {
-                DeviceInfo _info = _integrationProvider.DeviceInformation;
+                DeviceInfo deviceInfo = _integrationProvider.DeviceInformation;
 
                 var resolution = IocContainer.Current.UIProvider.GetScreenDimension();
 
-                result = await IocContainer.Current.NetworkClient.RegisterDeviceAsync(_info, resolution);
+                result = await IocContainer.Current.NetworkClient.RegisterDeviceAsync(deviceInfo, resolution);
 
                 if (!result.Success)
                 {

@@ -48,15 +48,15 @@ namespace DorleNex.Shared.Api.Functions.UI
                  }
             });
 
-            var lParameterDefinitions = AMFunctionDefinition.StandardParameters.InitialValueParameter;
-            lParameterDefinitions.IsOptional = true;
-            lParameterDefinitions.IsDefaultable = true;
-            lParameterDefinitions.AcceptedValues = new AMFParameterValueDefinitionCollection
+            var initialValueParameter = AMFunctionDefinition.StandardParameters.InitialValueParameter;
+            initialValueParameter.IsOptional = true;
+            initialValueParameter.IsDefaultable = true;
+            initialValueParameter.AcceptedValues = new AMFParameterValueDefinitionCollection
                 {
                     new AMFParameterValueDefinition("", "Default values") { IsDefault = true, IsHidden = true }
                 };
 
-            Parameters.Add(lParameterDefinitions);
+            Parameters.Add(initialValueParameter);
             JSCallBackParameters.Add(new AMFParameterDefinition("index", "Index of the selected button"));
             JSCallBackParameters.Add(new AMFParameterDefinition("result", "Value of the field, if shown"));
 

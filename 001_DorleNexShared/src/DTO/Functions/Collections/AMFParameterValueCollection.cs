@@ -24,10 +24,10 @@ namespace DorleNex.Shared.DTO.Functions.Collections
                 var queryComponents = QueryStringEscaped.Split('&');
                 foreach (var component in queryComponents)
                 {
-                    var value = component.Split(new[] { '=' }, 2);
+                    var pair = component.Split(new[] { '=' }, 2);
 
-                    var DecodedValue = WebUtility.UrlDecode(value.Length > 1 ? value[1] : string.Empty);
-                    var DecodedKey = WebUtility.UrlDecode(value[0]);
+                    var DecodedValue = WebUtility.UrlDecode(pair.Length > 1 ? pair[1] : string.Empty);
+                    var DecodedKey = WebUtility.UrlDecode(pair[0]);
                     Add(new AMFParameterValue(DecodedKey, DecodedValue));
                 }
             }

@@ -37,8 +37,8 @@ namespace DorleNex.Shared.DTO.Menu.Collections
                     return 0;
             });
 
-            foreach (var groups in this.Items)
-                groups.Sort(false);
+            foreach (var group in this.Items)
+                group.Sort(false);
         }
     }
 }

@@ -72,9 +72,9 @@ namespace DorleNex.Shared.Resources.Data.Collections
         /// <param name="Key"></param>
         public void AddIcon(string Key)
         {
-            var many = string.Format("{0}@2x.png", Key);
+            var fileName = string.Format("{0}@2x.png", Key);
 
-            Add(Key, many);
+            Add(Key, fileName);
         }
 
         public void Sort()
