@@ -5,7 +5,7 @@ namespace DorleNex.Shared.ErrorManagement
         #region Public Implicit Conversion
         public static implicit operator ErrorLogDetail(DTO.Network.Menu.ApplicationFeatureError source)
         {
-            ErrorLogDetail Temp = new ErrorLogDetail
+            return new ErrorLogDetail
                                       {
                                           Title = source.Message,
                                           Message = source.Message,
@@ -13,7 +13,6 @@ namespace DorleNex.Shared.ErrorManagement
                                           ProviderName = source.ProviderName,
                                           ServiceUrl = source.ServiceUrl
                                       };
-            return Temp;
         }
         #endregion
 

@@ -19,8 +19,7 @@ namespace DorleNex.Shared.Helpers
         {
             get
             {
-                System.Reflection.AssemblyName Name = new AssemblyName(typeof(GeneralHelper).GetTypeInfo().Assembly.FullName);
-                return Name.Version;
+                return new AssemblyName(typeof(GeneralHelper).GetTypeInfo().Assembly.FullName).Version;
             }
         }
 

@@ -90,18 +90,16 @@ namespace DorleNex.Shared.Resources
         /// <param name="SetColor">Set color of image requested</param>
         public static Stream ImageStreamForKey(String aKey, ImageSetColor SetColor)
         {
-            string image = aKey;
-
-            var imagefile = ImageList[image];
+            var imagefile = ImageList[aKey];
 
             if (String.IsNullOrWhiteSpace(imagefile) && ResourceLocater.IsSet)
             {
                 // not in the built-in list, try to find it through the resource locater
-                var foundIconStream = ResourceLocater.SharedInstance.FindImageWithKey(image, SetColor);
+                var foundIconStream = ResourceLocater.SharedInstance.FindImageWithKey(aKey, SetColor);
                 if ((foundIconStream != null) && (foundIconStream.Length > 0)) return foundIconStream;
                 // if the icon is not available yet, schedule it for download and use the default icon this time
                 var iconRequest = new Data.IconRequest();
-                iconRequest.IconKey = image;
+                iconRequest.IconKey = aKey;
                 iconRequest.ColorSet = SetColor;
                 ResourceLocater.SharedInstance.RegisterIconForDownload(iconRequest);
                 imagefile = ImageList.DefaultValue;
@@ -124,7 +122,6 @@ namespace DorleNex.Shared.Resources
 
 		public static byte[] ImageByteArrayForKey(String key, ImageSetColor setColor)
 		{
-			byte[] imageData;
 			string aKey = key;
 			if (String.IsNullOrWhiteSpace(aKey))
 			{
@@ -139,8 +136,7 @@ namespace DorleNex.Shared.Resources
 
 			MemoryStream ms = new MemoryStream();
 			CopyStream(stream, ms);
-			imageData = ms.ToArray();
-			return imageData;
+			return ms.ToArray();
 		}
 
 		public static byte[] ImageByteArrayForKey(String aKey)

@@ -189,8 +189,7 @@ namespace DorleNex.Shared.Resources
         public async Task<Stream>
         FindImageWithKeyAsync(string aKey, ImageSetColor setColor)
         {
-            var local = await Task.Factory.StartNew(() => FindImageWithKey(aKey, setColor));
-            return local;
+            return await Task.Factory.StartNew(() => FindImageWithKey(aKey, setColor));
         }
 
 

@@ -77,7 +77,7 @@ namespace DorleNex.Shared.UI
                             }
                             if (aItem is AMFMenuInstanceContentItem)
                             {
-                                foreach (AMFMenuItem aInnerItem in (aItem as AMFMenuInstanceContentItem).SubItems)
+                                foreach (AMFMenuItem aInnerItem in aItem.SubItems)
                                 {
                                     if (aInnerItem.IsSelected)
                                     {
@@ -108,7 +108,7 @@ namespace DorleNex.Shared.UI
                             }
                             if (aItem is AMFMenuInstanceContentItem)
                             {
-                                foreach (AMFMenuItem aInnerItem in (aItem as AMFMenuInstanceContentItem).SubItems)
+                                foreach (AMFMenuItem aInnerItem in aItem.SubItems)
                                 {
                                     if (aInnerItem != value)
                                     {
@@ -144,7 +144,7 @@ namespace DorleNex.Shared.UI
                             }
                             if (aItem is AMFMenuInstanceContentItem)
                             {
-                                foreach (AMFMenuItem aInnerItem in (aItem as AMFMenuInstanceContentItem).SubItems)
+                                foreach (AMFMenuItem aInnerItem in aItem.SubItems)
                                 {
                                     if (aInnerItem.IsSelected)
                                     {
@@ -302,7 +302,7 @@ namespace DorleNex.Shared.UI
             {
                 foreach (AMFMenuItem aItem in Flatten())
                 {
-                    if ((aItem is AMFMenuInstanceContentItem) && (aItem as AMFMenuInstanceContentItem).Identity.ToLower().Equals(functionKey.ToLower()))
+                    if ((aItem is AMFMenuInstanceContentItem) && aItem.Identity.ToLower().Equals(functionKey.ToLower()))
                     {
                         return aItem;
                     }
@@ -331,7 +331,7 @@ namespace DorleNex.Shared.UI
                         }
                         if (aItem is AMFMenuInstanceContentItem)
                         {
-                            foreach (AMFMenuItem aInnerItem in (aItem as AMFMenuInstanceContentItem).SubItems)
+                            foreach (AMFMenuItem aInnerItem in aItem.SubItems)
                             {
                                 if (aInnerItem != anItem)
                                 {

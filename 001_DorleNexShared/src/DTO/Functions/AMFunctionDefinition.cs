@@ -133,8 +133,6 @@ namespace DorleNex.Shared.DTO.Functions
         {
             get
             {
-                var sigBuilder = string.Empty;
-
                 // Write js method signature
                 var paramsString = string.Empty;
                 foreach (var parameter in Parameters)
@@ -147,8 +145,7 @@ namespace DorleNex.Shared.DTO.Functions
                     paramsString = paramsString.Substring(0, paramsString.Length - 1); // trim last comma
                 }
                 // enclose as a method to allow dynamic method creation within javascript, so we can pass in CallBack params
-                sigBuilder = string.Format("{0}({1})", JSName, paramsString);
-                return sigBuilder;
+                return string.Format("{0}({1})", JSName, paramsString);
             }
         }
 
@@ -161,8 +158,6 @@ namespace DorleNex.Shared.DTO.Functions
         {
             get
             {
-                var sigBuilder = string.Empty;
-
                 // Write js method signature
                 var paramsString = string.Empty;
                 foreach (var parameter in Parameters)
@@ -175,8 +170,7 @@ namespace DorleNex.Shared.DTO.Functions
                     paramsString = paramsString.Substring(0, paramsString.Length - 1); // trim last comma
                 }
                 // enclose as a method to allow dynamic method creation within javascript, so we can pass in CallBack params
-                sigBuilder = string.Format("{0}({1})", "function", paramsString);
-                return sigBuilder;
+                return string.Format("{0}({1})", "function", paramsString);
             }
         }
 
@@ -188,8 +182,6 @@ namespace DorleNex.Shared.DTO.Functions
         {
             get
             {
-                var sigBuilder = string.Empty;
-
                 // Write js method signature
                 var paramsString = string.Empty;
                 foreach (var parameter in JSCallBackParameters)
@@ -202,8 +194,7 @@ namespace DorleNex.Shared.DTO.Functions
                     paramsString = paramsString.Substring(0, paramsString.Length - 1); // trim last comma
                 }
                 // enclose as a method to allow dynamic method creation within javascript, so we can pass in CallBack params
-                sigBuilder = string.Format("{0}{1}({2})", JSName, "CallBack", paramsString);
-                return sigBuilder;
+                return string.Format("{0}{1}({2})", JSName, "CallBack", paramsString);
             }
         }
 
@@ -227,8 +218,6 @@ namespace DorleNex.Shared.DTO.Functions
         {
             get
             {
-                var sigBuilder = string.Empty;
-
                 // Write js method signature
                 var paramsString = string.Empty;
                 foreach (var parameter in JSCallBackParameters)
@@ -241,8 +230,7 @@ namespace DorleNex.Shared.DTO.Functions
                     paramsString = paramsString.Substring(0, paramsString.Length - 1); // trim last comma
                 }
                 // enclose as a method to allow dynamic method creation within javascript, so we can pass in CallBack params
-                sigBuilder = string.Format("function({0}) {1}", paramsString, "{}");
-                return sigBuilder;
+                return string.Format("function({0}) {1}", paramsString, "{}");
             }
         }
 
@@ -316,10 +304,7 @@ namespace DorleNex.Shared.DTO.Functions
          */
         public string CallWithParameters(string JSParameters, string Namespace)
         {
-            var callString = string.Empty;
-
-            callString = string.Format("{0}.{1}({2})", Namespace, JSName, JSParameters);
-            return callString;
+            return string.Format("{0}.{1}({2})", Namespace, JSName, JSParameters);
         }
 
         #endregion// Methods
@@ -370,8 +355,7 @@ namespace DorleNex.Shared.DTO.Functions
 
                 get
                 {
-                    var param = new AMFParameterDefinition("title", "The title to display");
-                    return param;
+                    return new AMFParameterDefinition("title", "The title to display");
                 }
             }
 

@@ -77,9 +77,7 @@ namespace DorleNex.Shared.DTO.Menu
                     item = new MenuItemDTO(featureItem.Key);
                     item.Label = groupDetails.FeatureDisplayName;
                     item.IconID = featureItem.IconName;
-                    var sortOrder = Grouping == MenuGroupIngType.Application ? featureItem.Order : groupDetails.FeatureOrder;
-
-                    item.SortOrder = sortOrder;
+                    item.SortOrder = Grouping == MenuGroupIngType.Application ? featureItem.Order : groupDetails.FeatureOrder;
                     item.ShowSubTitle = featureItem.ShowInstanceName;
                     group.Items.Add(item);
                 }

@@ -9,7 +9,7 @@ namespace DorleNex.Shared.UI.Collections
 	{
 		public override string ToString() 
 		{
-			var items = this.Items.Cast<AMFMenuItem>().Select((item) =>
+			var items = this.Items.Select((item) =>
 			{
 				return item.ToString();
 			});

@@ -9,7 +9,7 @@ namespace DorleNex.Shared.UI.Collections
 	{
 		public override string ToString()
 		{
-			var items = this.Items.Cast<AMFMenuSection>().Select((section) =>
+			var items = this.Items.Select((section) =>
 			{
 				return section.ToString();
 			});

@@ -323,8 +323,7 @@ namespace DorleNex.Shared.ViewModels.Files
         {
             EmailData email = new EmailData();
             email.Subject = FileItem.Name;
-            string body = string.Empty;
-            email.Body = body;
+            email.Body = string.Empty;
             var stream =  _fileProvider.LoadFileAsStream(FileItem.Path);
             //Resolve mime type
             string extension = FileItem.Name.Substring(FileItem.Name.LastIndexOf(".") + 1);

@@ -68,13 +68,12 @@ namespace DorleNex.Shared.ViewModels.Settings
             get
             {
                 var name = "About Workspace Mobile";
-                var item = new AMFMenuButtonItem(_log)
+                return new AMFMenuButtonItem(_log)
                 {
                     Title = name,
                     Command = () => IocContainer.Current.UIProvider.ShowAboutScreen(),
                     IsDrillDown = true
                 };
-                return item;
             }
         }
 
