@@ -1,6 +1,7 @@
 #region
 
 using System;
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.DTO.Config;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.Interfaces;
@@ -55,7 +56,7 @@ namespace DorleNex.Shared.Control
         public void InitialiseMode()
         {
             OperationMode mode;
-            string modeAsInt = _keyStore["264d3e50-d978-45af-9dbb-93dce58426c3"] as string;
+            string modeAsInt = _keyStore[OptionKeys.kOperationMode] as string;
             if (string.IsNullOrWhiteSpace(modeAsInt))
             {
                 mode = OperationMode.Live;
@@ -72,11 +73,11 @@ namespace DorleNex.Shared.Control
         public void InitialiseDeviceId()
         {
             //Generate a unique id if there isn't one
-            string id = _keyStore["3ff65483-f53d-4e38-ac90-019bbb1d217f"] as string;
+            string id = _keyStore[OptionKeys.kDeviceId] as string;
             if (id == null)
             {
                 id = Guid.NewGuid().ToString();
-                _keyStore["3ff65483-f53d-4e38-ac90-019bbb1d217f"] = id;
+                _keyStore[OptionKeys.kDeviceId] = id;
                 _keyStore.Synchronise();
             }
             _uniqueId = id;
@@ -103,7 +104,7 @@ namespace DorleNex.Shared.Control
         private void StoreOperationMode(OperationMode mode)
         {
             var modeAsInt = ((int)mode).ToString();
-            _keyStore["264d3e50-d978-45af-9dbb-93dce58426c3"] = modeAsInt;
+            _keyStore[OptionKeys.kOperationMode] = modeAsInt;
             _keyStore.Synchronise();
             _connectionStrings.ChangeMode(mode);
         }

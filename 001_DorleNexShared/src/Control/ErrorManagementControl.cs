@@ -28,7 +28,7 @@ namespace DorleNex.Shared.Control
             {
                 if (m_Errors == null)
                 {
-                    m_Errors = ErrorNotificationCollection.Load("systemerrors.xml");
+                    m_Errors = ErrorNotificationCollection.Load(ErrorNotificationCollection.FileName);
                 }
                 return m_Errors;
             }
@@ -38,7 +38,7 @@ namespace DorleNex.Shared.Control
         {
             if (m_Errors == null)
             {
-                m_Errors = await ErrorNotificationCollection.LoadAsync("systemerrors.xml");
+                m_Errors = await ErrorNotificationCollection.LoadAsync(ErrorNotificationCollection.FileName);
             }
 
             Errors.Add(Error);

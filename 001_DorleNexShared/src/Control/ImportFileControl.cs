@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.DTO.Core.Collections;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.Files;
@@ -89,7 +90,7 @@ namespace DorleNex.Shared.Control
                                                                 IocContainer.Current.FileProvider.Copy(impFile.Path, destFile);
                                                                 IocContainer.Current.FileProvider.Delete(impFile.Path, false);
 
-                                                                serviceBus.PostEvent("b12a8f6b-892a-46a7-83f7-13754ad5bc3e");
+                                                                serviceBus.PostEvent(Events.File.kFileSystemChanged);
                                                                 IocContainer.Current.UIProvider.ShowAlert("File Imported",
                                                                                         String.Format("File saved as {0}", destFileName));
                                                             }
@@ -119,7 +120,7 @@ namespace DorleNex.Shared.Control
                     if (copyFunction != null)
                         copyFunction(path, destFileName);
 
-                    serviceBus.PostEvent("b12a8f6b-892a-46a7-83f7-13754ad5bc3e");
+                    serviceBus.PostEvent(Events.File.kFileSystemChanged);
                     IocContainer.Current.UIProvider.ShowAlert("File Imported",
                                             String.Format("File saved as {0}", destFileName));
                 }

@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.Interfaces.Network;
 using DorleNex.Shared.Control;
 using DorleNex.Shared.DTO.Functions.Collections;
@@ -301,7 +302,7 @@ namespace DorleNex.Shared.Network
                 var request = new RestRequest("api/v1/mobile/icon", Method.GET);
 
                 request.AddParameter("id", key, ParameterType.QueryString);
-                request.AddParameter("colour", (colorSet == 1) ? "white" : "black", ParameterType.QueryString);
+                request.AddParameter("colour", (colorSet == (int)ImageSetColor.White) ? "white" : "black", ParameterType.QueryString);
 
                 var response = await Client.ExecuteTaskAsync(request);
 
@@ -552,7 +553,7 @@ namespace DorleNex.Shared.Network
                 var wsResult = new NetworkResult
                 {
                     Success = false,
-                    Message = "An unknown connection error occured"
+                    Message = Messages.kDefaultNetworkFailureMessage
                 };
 
                 if (!string.IsNullOrWhiteSpace(content))
@@ -567,7 +568,7 @@ namespace DorleNex.Shared.Network
                         }
                         catch
                         {
-                            throw new Exception("An unknown connection error occured");
+                            throw new Exception(Messages.kDefaultNetworkFailureMessage);
                         }
                     }
                     catch (Exception)

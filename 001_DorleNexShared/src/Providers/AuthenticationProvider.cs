@@ -1,3 +1,4 @@
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.Control;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Functions.Collections;
@@ -29,7 +30,7 @@ namespace DorleNex.Shared.Providers
                 if (force)
                     DoLogOut();
                 else
-                    _uiProvider.ShowAlert(NativeAlertType.ConfirmationDialog, "Confirmation Required", "Are you sure you want to sign out?", new string[2] { "Yes", "No" }, null, (sender, Result) =>
+                    _uiProvider.ShowAlert(NativeAlertType.ConfirmationDialog, Messages.Titles.kConfirmation, Messages.Labels.kLogoutConfirm, new string[2] { "Yes", "No" }, null, (sender, Result) =>
                      {
                          if (Result.SelectedIndex == 0)
                              DoLogOut();

@@ -152,10 +152,10 @@ namespace DorleNex.Shared.Providers
 
                 if (String.IsNullOrWhiteSpace(type))
                 {
-                    type = "save";
+                    type = FunctionConstants.FileOperations.ParameterConstants.OperationModeSave;
                 }
 
-                if (type.ToLower() == "open")
+                if (type.ToLower() == FunctionConstants.FileOperations.ParameterConstants.OperationModeOpen)
                 {
                     var item = new FileSystemItem
                     {

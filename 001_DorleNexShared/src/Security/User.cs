@@ -1,4 +1,5 @@
 using System;
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.Models;
 using DorleNex.Shared.DTO.Config;
 using Microsoft.AppCenter.Crashes;
@@ -72,17 +73,17 @@ namespace DorleNex.Shared.Security
 		{
 			get 
 			{ 
-				var storedMode = DataStore["dae9eef5-86db-42f4-baf4-ad80aaf85618"];
+				var storedMode = DataStore[OptionKeys.kGroupMode];
 				if (storedMode == null)
 				{
-					DataStore["dae9eef5-86db-42f4-baf4-ad80aaf85618"] = (int)MenuGroupIngType.None;
+					DataStore[OptionKeys.kGroupMode] = (int)MenuGroupIngType.None;
 					storedMode = (int)MenuGroupIngType.None;
 				}
 				return (MenuGroupIngType)storedMode; 
 			}
 			set 
 			{ 
-				DataStore["dae9eef5-86db-42f4-baf4-ad80aaf85618"] = (int)value;
+				DataStore[OptionKeys.kGroupMode] = (int)value;
                 DataStore.Synchronise();
 			}
 		}
@@ -96,7 +97,7 @@ namespace DorleNex.Shared.Security
 			{
 				if (m_InstanceMap == null)                           
 				{
-					m_InstanceMap = InstanceMapConfiguration.Load(CombineFilename("instancemap.xml"));
+					m_InstanceMap = InstanceMapConfiguration.Load(CombineFilename(InstanceMapConfiguration.FileName));
 				}
 				return m_InstanceMap;
 			}
@@ -109,7 +110,7 @@ namespace DorleNex.Shared.Security
 			{	
 				if (m_KeyStore == null)
 				{
-					m_KeyStore = KeyStore.Load(CombineFilename("keystore.xml"));
+					m_KeyStore = KeyStore.Load(CombineFilename(KeyStore.FileName));
 					m_KeyStore.Initalize();
 				}
 				return m_KeyStore;
@@ -123,7 +124,7 @@ namespace DorleNex.Shared.Security
 			{
 				if (m_BadgeCounts == null)
 				{
-					m_BadgeCounts = BadgeCountCollection.Load(CombineFilename("badges.xml"));
+					m_BadgeCounts = BadgeCountCollection.Load(CombineFilename(BadgeCountCollection.FileName));
 				}
 				return m_BadgeCounts;
 			}
@@ -136,7 +137,7 @@ namespace DorleNex.Shared.Security
 			{
 				if (m_Features == null)
 				{
-					m_Features = ApplicationFeatureCollectionDTO.Load(CombineFilename ("features.xml"));
+					m_Features = ApplicationFeatureCollectionDTO.Load(CombineFilename (ApplicationFeatureCollectionDTO.FileName));
 				}
 				return m_Features;
 			}
@@ -149,7 +150,7 @@ namespace DorleNex.Shared.Security
 			{
 				if (m_SettingsMenu == null)
 				{
-					m_SettingsMenu = new SettingsMenuDefinitionDTO().Load(CombineFilename("settingsmenuconf.xml"));                                            
+					m_SettingsMenu = new SettingsMenuDefinitionDTO().Load(CombineFilename(SettingsMenuDefinitionDTO.FileName));                                            
 				}
 
 				return m_SettingsMenu;

@@ -2,6 +2,7 @@
 
 using System.IO;
 using System.Threading.Tasks;
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.DTO.Core.Collections;
 using DorleNex.Shared.DTO.Menu;
 using DorleNex.Shared.Interfaces.Storage;
@@ -166,8 +167,8 @@ namespace DorleNex.Shared.DTO.Config
 
         public void Initalize()
         {
-            if (!Items.ContainsKey("dae9eef5-86db-42f4-baf4-ad80aaf85618"))
-                this["dae9eef5-86db-42f4-baf4-ad80aaf85618"] = 0;
+            if (!Items.ContainsKey(OptionKeys.kGroupMode))
+                this[OptionKeys.kGroupMode] = 0;
         }
 
         public void AddOrUpdate(string Key, object Value)

@@ -1,3 +1,4 @@
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.DTO.Core;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Menu.Application.Collections;
@@ -51,7 +52,7 @@ namespace DorleNex.Shared.DTO.Menu
         public void Process(ApplicationFeatureCollectionDTO Data, MenuGroupIngType Grouping, bool IgnoreEmpty = false)
         {
             if (Data.Count == 0 && !IgnoreEmpty)
-                throw new System.Exception("You have not been setup to enable mobile access");
+                throw new System.Exception(Messages.kNoAccessProvided);
 
             foreach (var featureItem in Data)
             {

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
+using DorleNex.Shared.Constants;
+using DorleNex.Shared.Control;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Information;
 using DorleNex.Shared.DTO.Menu;
@@ -77,7 +79,7 @@ namespace DorleNex.Shared.ViewModels.Menu
                 {
                     m_BadgeUpdateHandler = new ServiceBusEventHandler
                     {
-                        EventId = "7fde8de6-0f11-4fd0-a1bb-2e520a8224ed",
+                        EventId = BadgeControl.kBadgesUpdated,
                         EventAction = (sender, data) =>
                         {
                             IocContainer.Current.UIProvider.BeginOnUiThread(() => {
@@ -215,13 +217,13 @@ namespace DorleNex.Shared.ViewModels.Menu
                     container.Sections.MergeSection(aSection);
                 }
 
-                var generalSection = container.Sections["4ae3c8a9-509c-4f0d-90a7-49159b406429"];
+                var generalSection = container.Sections[FeatureConstants.Sections.kSettings];
 
                 if (generalSection == null)
                 {
                     generalSection = new AMFMenuSection("GENERAL")
                     {
-                        Identity = "4ae3c8a9-509c-4f0d-90a7-49159b406429"
+                        Identity = FeatureConstants.Sections.kSettings
                     };
 
                     container.Sections.Add(generalSection);
@@ -229,14 +231,14 @@ namespace DorleNex.Shared.ViewModels.Menu
 
                 var filesItem = new AMFMenuContentItem(this._log);
                 filesItem.Title = "Files";
-                filesItem.Identity = "44fe1e00-fad9-493a-92c6-a49a63b03d45";
+                filesItem.Identity = FeatureConstants.kFiles;
                 filesItem.IconID = "folder-close";
                 filesItem.Content = IocContainer.Current.UIProvider.StandardFileBrowser;
                 generalSection.MenuItems.Add(filesItem);
 
                 var settingsItem = new AMFMenuContentItem(this._log);
                 settingsItem.Title = "Settings";
-                settingsItem.Identity = "settings";
+                settingsItem.Identity = FeatureConstants.kSettingForm;
                 settingsItem.IconID = "cog-narrow";
                 settingsItem.DontUpdateLastItem = true;
                 settingsItem.AutoDeselect = false;

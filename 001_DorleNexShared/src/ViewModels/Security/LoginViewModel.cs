@@ -1,3 +1,4 @@
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.Control;
 using DorleNex.Shared.DTO.Enums;
 using DorleNex.Shared.DTO.Information;
@@ -146,7 +147,7 @@ namespace DorleNex.Shared.ViewModels.Security
             IsBusy = true;
             IsComplete = false;
 
-            Status = "Logging in";
+            Status = NetworkConstants.kStatusLoggingIn;
             Stage = 1;
 
             NetworkResult result = null;
@@ -189,7 +190,7 @@ namespace DorleNex.Shared.ViewModels.Security
                 return result;
             }
 
-            Status = "Registering Device";
+            Status = NetworkConstants.kStatusRegisteringDevice;
             Stage = 2;
 
             await UpdateCompleteStatusAsync(true);
@@ -202,7 +203,7 @@ namespace DorleNex.Shared.ViewModels.Security
             IsBusy = true;
             IsComplete = false;
 
-            Status = "Logging in";
+            Status = NetworkConstants.kStatusLoggingIn;
             Stage = 1;
 
             // Get Mobile Users
@@ -273,7 +274,7 @@ namespace DorleNex.Shared.ViewModels.Security
             }
 
             // Register Device
-            Status = "Registering Device";
+            Status = NetworkConstants.kStatusRegisteringDevice;
             Stage = 2;
 
             // If this is a new device
@@ -311,7 +312,7 @@ namespace DorleNex.Shared.ViewModels.Security
 
         public async Task UpdateCompleteStatusAsync(bool loginSuccessful)
         {
-            Status = "Complete";
+            Status = NetworkConstants.kStatusComplete;
             Stage = 3;
 
             IsComplete = true;

@@ -1,3 +1,4 @@
+using DorleNex.Shared.Constants;
 using DorleNex.Shared.Logging;
 using System;
 using System.Collections.Generic;
@@ -25,12 +26,12 @@ namespace DorleNex.Shared.ViewModels.Settings
                 return new AMFMenuOptionItem<int>(_log)
                 {
                     Title = "Grouping Mode",
-                    OptionKey = "dae9eef5-86db-42f4-baf4-ad80aaf85618",
+                    OptionKey = OptionKeys.kGroupMode,
                     DefaultValue = 0,
                     SelectableValues = new List<object>() { 0, 1 },
-                    Labels = new List<string>() { "Application", "Feature Group" },
+                    Labels = new List<string>() { NameConstants.OptionNames.kApplicationModeName, NameConstants.OptionNames.kGroupModeName },
                     Mode = OptionMode.MultipleChoice,
-                    ValueChangedEventId = "9244e512-fcc3-4cb7-8950-3865ca2a6514"
+                    ValueChangedEventId = Events.Options.kMenuGroupingModechanged
                 };
             }
         }
@@ -42,10 +43,10 @@ namespace DorleNex.Shared.ViewModels.Settings
                 return new AMFMenuOptionItem<int>(_log)
                 {
                     Title = "Enable Verbose Errors",
-                    OptionKey = "cd341ac6-678e-4abf-9172-04fdbd719e93",
+                    OptionKey = OptionKeys.kVerboseErrors,
                     DefaultValue = 0,
                     Mode = OptionMode.Flag,
-                    ValueChangedEventId = "9e72ac3d-f0a4-4f72-957c-8c3251bf2751"
+                    ValueChangedEventId = Events.Options.kShowVerboseErrorsChanged
                 };
             }
         }
