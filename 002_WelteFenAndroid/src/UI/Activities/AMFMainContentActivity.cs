@@ -535,10 +535,10 @@ namespace WelteFen.UI.Activities
                 _log.Log($@"AMFMainContentActivity.DidPressBack() : Start", LogLevel.VERBOSE);
 
                 if (m_CurrentFragment != null)
-                    if (m_CurrentFragment is WelteFen.Intefaces.IAMFFragment)
+                    if (m_CurrentFragment is WelteFen.Interfaces.IAMFFragment)
                     {
                         //Tell our fragment to go back and do whatever it needs as far as moving folders within itself
-                        ((WelteFen.Intefaces.IAMFFragment)m_CurrentFragment).GoBack();
+                        ((WelteFen.Interfaces.IAMFFragment)m_CurrentFragment).GoBack();
                         return;
                     }
             }

@@ -18,7 +18,7 @@ using DorleNex.Shared.DTO.Enums;
 
 using WelteFen.Helpers;
 using Android.Graphics;
-using WelteFen.Intefaces;
+using WelteFen.Interfaces;
 
 namespace WelteFen.UI.Fragments
 {

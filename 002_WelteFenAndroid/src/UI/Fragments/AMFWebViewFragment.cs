@@ -16,7 +16,7 @@ using DorleNex.Shared.DTO.Enums;
 
 namespace WelteFen.UI.Fragments
 {
-	public class AMFWebViewFragment : Fragment, WelteFen.Intefaces.IAMFFragment, IAMFWebContent, IAMFAndroidNativeForm
+	public class AMFWebViewFragment : Fragment, WelteFen.Interfaces.IAMFFragment, IAMFWebContent, IAMFAndroidNativeForm
 	{
 		WebView m_WebView;
 		private String m_EntryUrl = null;

@@ -1,4 +1,4 @@
-namespace WelteFen.Intefaces
+namespace WelteFen.Interfaces
 {
     public interface IAMFFragment
     {
