@@ -24,7 +24,7 @@ namespace WelteFen
 	public class AMFAndroidWebClient : WebViewClient, IAMFFunctionDelegate, IAMFWebNavigationHandler
 	{
 		WebView m_View;
-		readonly AMFWebViewFragment m_Context;
+		readonly AMFWebViewFragment m_WebViewFragment;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="WelteFen.AMFAndroidWebClient"/> class.
@@ -32,7 +32,7 @@ namespace WelteFen
 		/// <param name="webViewFragment">The container Web view fragment.</param>
 		public AMFAndroidWebClient(AMFWebViewFragment webViewFragment)
 		{
-			m_Context = webViewFragment;
+			m_WebViewFragment = webViewFragment;
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace WelteFen
 
 			if (url.StartsWith("amserror:reload"))
 			{
-				view.LoadUrl(m_Context.URL);
+				view.LoadUrl(m_WebViewFragment.URL);
 				return true;
 			}
 
@@ -79,7 +79,7 @@ namespace WelteFen
 				}
 				else
 				{
-					view.LoadUrl(m_Context.URL);
+					view.LoadUrl(m_WebViewFragment.URL);
 				}
 			}
 
@@ -139,7 +139,7 @@ namespace WelteFen
 
 		public void ShowNetworkErrorPage(string Message, string URL)
 		{
-			m_Context.URL = URL;
+			m_WebViewFragment.URL = URL;
 			m_View.StopLoading();
 			m_View.LoadUrl("file:///android_asset/loader.html?failed");
 		}

@@ -17,7 +17,7 @@ namespace WelteFen
 {
 	public class AMFFileListAdapter : BaseAdapter
 	{
-		readonly AMFFileListFragment	m_Context;
+		readonly AMFFileListFragment	m_Fragment;
 		readonly ICommsProvider _commsProvider;
 		readonly IUIProvider _uiProvider;
 		readonly IFileProvider _fileProvider;
@@ -38,17 +38,17 @@ namespace WelteFen
 
 		public event AccessoryTappedDelegate AccessoryTapped = delegate { };
 
-		public AMFFileListAdapter(AMFFileListFragment context)
+		public AMFFileListAdapter(AMFFileListFragment fragment)
 		{
-			m_Context = context;
+			m_Fragment = fragment;
 			_commsProvider = AMFApp.Container.Get<ICommsProvider>();
 			_uiProvider = AMFApp.Container.Get<IUIProvider>();
 			_fileProvider = AMFApp.Container.Get<IFileProvider>();
 		}
 
-		public AMFFileListAdapter(AMFFileListFragment context, string path) : this(context)
+		public AMFFileListAdapter(AMFFileListFragment fragment, string path) : this(fragment)
 		{
-			m_Context.ViewModel.CurrentPath = path;
+			m_Fragment.ViewModel.CurrentPath = path;
 		}
 
 		public FileSystemItem FileAtPostion(int postition)
@@ -57,7 +57,7 @@ namespace WelteFen
 			{
 				return null;
 			}
-			return m_Context.ViewModel.Items[postition];
+			return m_Fragment.ViewModel.Items[postition];
 		}
 
 
@@ -73,29 +73,29 @@ namespace WelteFen
 
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
-			FileSystemItem i = m_Context.ViewModel.Items[position];
-			View v = (convertView ?? m_Context.Activity.LayoutInflater.Inflate(Resource.Layout.AMFFileItem, parent, false)) as LinearLayout;
-			v.SetBackgroundResource(position == m_SelectedItem ? Resource.Color.AMF_BlueHighlightColor : Resource.Color.AMF_DarkGreyColor);
+			FileSystemItem item = m_Fragment.ViewModel.Items[position];
+			View rowView = (convertView ?? m_Fragment.Activity.LayoutInflater.Inflate(Resource.Layout.AMFFileItem, parent, false)) as LinearLayout;
+			rowView.SetBackgroundResource(position == m_SelectedItem ? Resource.Color.AMF_BlueHighlightColor : Resource.Color.AMF_DarkGreyColor);
 
-			TextView titleLabel = v.FindViewById(Resource.Id.AMFMore_RowTitle) as TextView;
-			TextView detailsLabel = (TextView) v.FindViewById(Resource.Id.AMFFileItem_Details);
-			ImageView itemImage = v.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
-			ImageView accessoryButton = (ImageView)v.FindViewById(Resource.Id.AMFFileItem_AccessoryButton);
-			CheckBox itemCheckBox = (CheckBox)v.FindViewById(Resource.Id.AMFFileItem_CheckBox);
+			TextView titleLabel = rowView.FindViewById(Resource.Id.AMFMore_RowTitle) as TextView;
+			TextView detailsLabel = (TextView) rowView.FindViewById(Resource.Id.AMFFileItem_Details);
+			ImageView itemImage = rowView.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
+			ImageView accessoryButton = (ImageView)rowView.FindViewById(Resource.Id.AMFFileItem_AccessoryButton);
+			CheckBox itemCheckBox = (CheckBox)rowView.FindViewById(Resource.Id.AMFFileItem_CheckBox);
 
-			detailsLabel.Visibility = (i.Type == FSType.Folder) ? ViewStates.Gone : ViewStates.Visible;
+			detailsLabel.Visibility = (item.Type == FSType.Folder) ? ViewStates.Gone : ViewStates.Visible;
 
-			titleLabel.SetText(i.Name, TextView.BufferType.Normal);
-			detailsLabel.SetText(i.Details, TextView.BufferType.Normal);
+			titleLabel.SetText(item.Name, TextView.BufferType.Normal);
+			detailsLabel.SetText(item.Details, TextView.BufferType.Normal);
 
 			// show specific folder icon for special folders
-			if (i.Type == FSType.Folder && i.Name.StartsWith("."))
+			if (item.Type == FSType.Folder && item.Name.StartsWith("."))
 			{
 				itemImage.SetImageResource(Resource.Drawable.tab_new);
 			}
 			else
 			{
-				string key = (i.Type == FSType.Folder) ? "folder-close" : "file1";
+				string key = (item.Type == FSType.Folder) ? "folder-close" : "file1";
 				itemImage.SetImageBitmap(Helpers.AndroidImageHelper.ImageForKey(key));
 			}
 
@@ -106,25 +106,25 @@ namespace WelteFen
 			if (itemCheckBox != null)
 				itemCheckBox.Click -= HandleMultiSelect;
 
-			int accImage = (m_Context.ViewModel.BrowseMode == FileBrowserMode.Default) ? Resource.Drawable.arrow_right_blue : Resource.Drawable.kopen_blue;
+			int accImage = (m_Fragment.ViewModel.BrowseMode == FileBrowserMode.Default) ? Resource.Drawable.arrow_right_blue : Resource.Drawable.kopen_blue;
 			accessoryButton.SetImageResource(accImage);
 
 			ViewStates buttonVisible = ViewStates.Visible;
-			if (m_Context.ViewModel.BrowseMode == FileBrowserMode.ModalBrowser)
+			if (m_Fragment.ViewModel.BrowseMode == FileBrowserMode.ModalBrowser)
 			{
 				buttonVisible = ViewStates.Gone;
 			}
 
-			accessoryButton.Visibility = (i.Type == FSType.Folder && i.Name.StartsWith(".")) ? ViewStates.Gone : buttonVisible;
+			accessoryButton.Visibility = (item.Type == FSType.Folder && item.Name.StartsWith(".")) ? ViewStates.Gone : buttonVisible;
 			if (accessoryButton.Visibility == ViewStates.Visible)
 			{
 				// if showing the button - make sure its not visible if the view is in editing/multiselect mode
-				accessoryButton.Visibility = m_Context.ViewModel.IsEditing ? ViewStates.Gone : ViewStates.Visible;
+				accessoryButton.Visibility = m_Fragment.ViewModel.IsEditing ? ViewStates.Gone : ViewStates.Visible;
 			}
 
-			itemCheckBox.Visibility = m_Context.ViewModel.IsEditing ? ViewStates.Visible : ViewStates.Gone;
+			itemCheckBox.Visibility = m_Fragment.ViewModel.IsEditing ? ViewStates.Visible : ViewStates.Gone;
 
-			itemCheckBox.Checked = m_Context.ViewModel.SelectedItems.Contains(i);
+			itemCheckBox.Checked = m_Fragment.ViewModel.SelectedItems.Contains(item);
 
 			accessoryButton.Tag = position.ToString();
 			accessoryButton.Click += HandleClick;
@@ -132,27 +132,27 @@ namespace WelteFen
 			itemCheckBox.Click += HandleMultiSelect;
 			itemCheckBox.Tag = position.ToString();
 			
-			return v;
+			return rowView;
 		}
 
 		private void HandleMultiSelect(object sender, EventArgs e)
 		{
 			if (sender is CheckBox)
 			{
-				CheckBox b = sender as CheckBox;
+				CheckBox checkBox = sender as CheckBox;
 
-				var index = b.Tag;
-				FileSystemItem i = FileAtPostion(int.Parse(index.ToString()));
-				if (i != null)
+				var index = checkBox.Tag;
+				FileSystemItem item = FileAtPostion(int.Parse(index.ToString()));
+				if (item != null)
 				{
-					if (b.Checked)
+					if (checkBox.Checked)
 					{
-                        m_Context.ViewModel.AddSelectedItem(i);
+                        m_Fragment.ViewModel.AddSelectedItem(item);
 					}
 					else
 					{
 
-						m_Context.ViewModel.RemoveSelectedItem(i);
+						m_Fragment.ViewModel.RemoveSelectedItem(item);
 					}
 				}
 			}
@@ -161,11 +161,11 @@ namespace WelteFen
 		private void HandleClick(object sender, EventArgs e)
 		{
 			var index = ((ImageView)sender).Tag;
-			FileSystemItem i = FileAtPostion(int.Parse(index.ToString()));
+			FileSystemItem item = FileAtPostion(int.Parse(index.ToString()));
 
-			if (i != null)
+			if (item != null)
 			{
-                AccessoryTapped(sender, i);
+                AccessoryTapped(sender, item);
 			}
 		}
 
@@ -173,20 +173,20 @@ namespace WelteFen
 		{
 			get
 			{
-				return m_Context.ViewModel.Items.Count;
+				return m_Fragment.ViewModel.Items.Count;
 			}
 		}
 
 		public void ReloadData()
 		{
 			m_SelectedItem = -1;
-			m_Context.ViewModel.Items = null;
+			m_Fragment.ViewModel.Items = null;
 			NotifyDataSetChanged();
 		}
 
 		public void UpdateConfiguration(FileBrowserMode browseMode, FileSelectionMode fileMode, string[] fileTypes = null)
 		{
-			m_Context.ViewModel = new FileBrowserViewModel(_commsProvider, _uiProvider, _fileProvider, browseMode, fileMode, fileTypes);
+			m_Fragment.ViewModel = new FileBrowserViewModel(_commsProvider, _uiProvider, _fileProvider, browseMode, fileMode, fileTypes);
 			ReloadData();
 		}
 	}

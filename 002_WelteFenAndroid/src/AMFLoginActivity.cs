@@ -48,7 +48,7 @@ namespace WelteFen
 
 		public bool IsSigningIn { get; set; }
 
-		ProgressBar mActivity => FindViewById<ProgressBar>(Resource.Id.progressS);
+		ProgressBar activityIndicator => FindViewById<ProgressBar>(Resource.Id.progressS);
 		TextView VersionLabel => FindViewById<TextView>(Resource.Id.labelVersion);
 		ProgressBar pgrProgess => FindViewById<ProgressBar>(Resource.Id.progress);
 		LinearLayout LoginLabelGroup => FindViewById<LinearLayout>(Resource.Id.LoginLabelGroup);
@@ -289,9 +289,9 @@ namespace WelteFen
 								{
 									ImpersonatingActor impActor = JsonConvert.DeserializeObject<ImpersonatingActor>(claim.Value);
 									var exp = impActor.Exp;
-									var utcDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-									utcDateTime = utcDateTime.AddSeconds(exp).ToLocalTime();
-									IocContainer.Current.AuthenticationClient.ImpersonatingExpiryDateTime = utcDateTime;
+									var expiryDateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+									expiryDateTime = expiryDateTime.AddSeconds(exp).ToLocalTime();
+									IocContainer.Current.AuthenticationClient.ImpersonatingExpiryDateTime = expiryDateTime;
 									CheckImpersonationExpiry(impActor.Exp, identityLoginResult.AccessToken);
 								}
 							}
@@ -457,14 +457,14 @@ namespace WelteFen
 				{
 					btnLogin.Visibility = ViewStates.Invisible;
 					LoginLabelGroup.Visibility = ViewStates.Invisible;
-					mActivity.Visibility = ViewStates.Visible;
+					activityIndicator.Visibility = ViewStates.Visible;
 					pgrProgess.Visibility = ViewStates.Visible;
 				}
 				else
 				{
 					btnLogin.Visibility = ViewStates.Visible;
 					LoginLabelGroup.Visibility = ViewStates.Visible;
-					mActivity.Visibility = ViewStates.Invisible;
+					activityIndicator.Visibility = ViewStates.Invisible;
 					pgrProgess.Visibility = ViewStates.Invisible;
 				}
 			}

@@ -61,45 +61,45 @@ namespace WelteFen
 
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
-			AMFMenuItem i = ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems[position];
+			AMFMenuItem menuItem = ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems[position];
 			
-			LinearLayout v;
-			if(i.ItemType == AMFMenuItemType.Title)
+			LinearLayout rowView;
+			if(menuItem.ItemType == AMFMenuItemType.Title)
 			{
 
-				v = (convertView ?? m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreHeaderRow, parent, false)) as LinearLayout;
-				if(v.FindViewById(Resource.Id.AMFMore_RowIconImage) != null)
+				rowView = (convertView ?? m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreHeaderRow, parent, false)) as LinearLayout;
+				if(rowView.FindViewById(Resource.Id.AMFMore_RowIconImage) != null)
 				{
-					v = m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreHeaderRow, parent, false) as LinearLayout;
+					rowView = m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreHeaderRow, parent, false) as LinearLayout;
 				}
 			}
 			else
 			{
-				v = (convertView ?? m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreRow, parent, false)) as LinearLayout;
-				if (v.FindViewById(Resource.Id.AMFMore_RowIconImage) == null)
+				rowView = (convertView ?? m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreRow, parent, false)) as LinearLayout;
+				if (rowView.FindViewById(Resource.Id.AMFMore_RowIconImage) == null)
 				{
-					v = m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreRow, parent, false) as LinearLayout;
+					rowView = m_Context.LayoutInflater.Inflate(Resource.Layout.AMFMoreRow, parent, false) as LinearLayout;
 				}
 			}
 
-			TextView titleLabel = v.FindViewById(Resource.Id.AMFMore_RowTitle) as TextView;
-			TextView subTitleLabel = v.FindViewById(Resource.Id.AMFMore_RowSubTitle) as TextView;
+			TextView titleLabel = rowView.FindViewById(Resource.Id.AMFMore_RowTitle) as TextView;
+			TextView subTitleLabel = rowView.FindViewById(Resource.Id.AMFMore_RowSubTitle) as TextView;
 
-			string menuTitle = i.ItemType == AMFMenuItemType.Title ? i.Title.ToUpper() : i.Title;
+			string menuTitle = menuItem.ItemType == AMFMenuItemType.Title ? menuItem.Title.ToUpper() : menuItem.Title;
 			titleLabel.SetText(menuTitle, TextView.BufferType.Normal);
 
 			// subtitle could be visible - or not
 			if (subTitleLabel != null)
 			{
-				if(i.IsSubItem)
+				if(menuItem.IsSubItem)
 				{
 					// subitems NEVER have subtitles
 					subTitleLabel.Visibility = ViewStates.Gone;
 				}
 				else
 				{
-					subTitleLabel.Visibility = (String.IsNullOrWhiteSpace(i.SubTitle)) ? ViewStates.Gone : ViewStates.Visible;
-					subTitleLabel.SetText(i.SubTitle, TextView.BufferType.Normal);
+					subTitleLabel.Visibility = (String.IsNullOrWhiteSpace(menuItem.SubTitle)) ? ViewStates.Gone : ViewStates.Visible;
+					subTitleLabel.SetText(menuItem.SubTitle, TextView.BufferType.Normal);
 				}
 			}
 
@@ -107,39 +107,39 @@ namespace WelteFen
 			Android.Graphics.Color subItemColor = new Color(ContextCompat.GetColor(m_Context, Resource.Color.AMF_MenuSubItemColor));
 			Android.Graphics.Color selColor = new Color(ContextCompat.GetColor(m_Context, Resource.Color.AMF_BlueHighlightColor));
 
-			BadgeView badge = v.FindViewById(Resource.Id.AMFMore_RowBadge) as BadgeView;
+			BadgeView badge = rowView.FindViewById(Resource.Id.AMFMore_RowBadge) as BadgeView;
 
             if(badge != null)
             {
-				if (i.BadgeCount < 1)
+				if (menuItem.BadgeCount < 1)
 				{
 					badge.Visibility = ViewStates.Gone;
 				}
 				else
 				{
 					badge.Visibility = ViewStates.Visible;
-					badge.Text = i.BadgeCount.ToString();
+					badge.Text = menuItem.BadgeCount.ToString();
 				}
 			}
 
-			ImageView accessoryImage = v.FindViewById(Resource.Id.AMFMore_RowDisclosure) as ImageView;
+			ImageView accessoryImage = rowView.FindViewById(Resource.Id.AMFMore_RowDisclosure) as ImageView;
 
 			ViewStates accessoryVisibility = ViewStates.Gone;
 			LinearLayout.LayoutParams layout = (LinearLayout.LayoutParams)titleLabel.LayoutParameters;
 			layout.SetMargins(0,0,0,0);
 
 			// clear the existing events for the accessory
-			if (i is AMFMenuInstanceContentItem)
+			if (menuItem is AMFMenuInstanceContentItem)
 			{
 				// as this is one row - handle it all here
-				View divider = v.FindViewById<View>(Resource.Id.AMFMore_RowDivider);
+				View divider = rowView.FindViewById<View>(Resource.Id.AMFMore_RowDivider);
 				// ensure top divider is hidden if no subitem
 				divider.LayoutParameters.Height = 0;
 
 				// set the background of the label for subitem
-				v.SetBackgroundColor(i.IsSubItem ? subItemColor: defaultColor);
+				rowView.SetBackgroundColor(menuItem.IsSubItem ? subItemColor: defaultColor);
 
-				ImageView itemImage = v.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
+				ImageView itemImage = rowView.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
 	
 				// the parent item view MAY have a disclosure triangle
 				if (accessoryImage != null)
@@ -148,7 +148,7 @@ namespace WelteFen
 				}
 
 				ViewStates imageVisibility = ViewStates.Visible;
-				AMFMenuInstanceContentItem instance = i as AMFMenuInstanceContentItem; ;
+				AMFMenuInstanceContentItem instance = menuItem as AMFMenuInstanceContentItem; ;
                 if (instance.IsSubItem)
                 {
 					imageVisibility = ViewStates.Gone;
@@ -174,9 +174,9 @@ namespace WelteFen
 
                 if (itemImage != null)
                 {
-					if (!String.IsNullOrWhiteSpace(i.IconID) && imageVisibility == ViewStates.Visible)
+					if (!String.IsNullOrWhiteSpace(menuItem.IconID) && imageVisibility == ViewStates.Visible)
 					{
-						itemImage.SetImageBitmap(Helpers.AndroidImageHelper.ImageForKey(i.IconID, DorleNex.Shared.Resources.ImageSetColor.White));
+						itemImage.SetImageBitmap(Helpers.AndroidImageHelper.ImageForKey(menuItem.IconID, DorleNex.Shared.Resources.ImageSetColor.White));
 					}
 					itemImage.Visibility = imageVisibility;
 				}
@@ -188,21 +188,21 @@ namespace WelteFen
 					accessoryImage.Click += HandleExpandCollapseClick;
 				}
 			}
-			else if (i.ItemType != AMFMenuItemType.Title && i.ItemType != AMFMenuItemType.Subtitle)
+			else if (menuItem.ItemType != AMFMenuItemType.Title && menuItem.ItemType != AMFMenuItemType.Subtitle)
 			{
 				// top divider is hidden
-				View divider = v.FindViewById<View>(Resource.Id.AMFMore_RowDivider);
+				View divider = rowView.FindViewById<View>(Resource.Id.AMFMore_RowDivider);
 				divider.LayoutParameters.Height = 0;
 
-				v.SetBackgroundColor(i.IsSubItem ? subItemColor : defaultColor);
+				rowView.SetBackgroundColor(menuItem.IsSubItem ? subItemColor : defaultColor);
 
-				ImageView itemImage = v.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
+				ImageView itemImage = rowView.FindViewById(Resource.Id.AMFMore_RowIconImage) as ImageView;
 				if (itemImage != null)
 				{
-					if (!String.IsNullOrWhiteSpace(i.IconID))
+					if (!String.IsNullOrWhiteSpace(menuItem.IconID))
 					{
 						itemImage.Visibility = ViewStates.Visible;
-						itemImage.SetImageBitmap(Helpers.AndroidImageHelper.ImageForKey(i.IconID, DorleNex.Shared.Resources.ImageSetColor.White));
+						itemImage.SetImageBitmap(Helpers.AndroidImageHelper.ImageForKey(menuItem.IconID, DorleNex.Shared.Resources.ImageSetColor.White));
 					}
 					else
 					{
@@ -224,9 +224,9 @@ namespace WelteFen
 
 			titleLabel.LayoutParameters = layout;
 
-			if (i.IsSelected)
+			if (menuItem.IsSelected)
 			{
-				v.SetBackgroundColor(selColor);
+				rowView.SetBackgroundColor(selColor);
 
 				if(accessoryImage != null)
 					accessoryImage.SetBackgroundColor(selColor);
@@ -234,10 +234,10 @@ namespace WelteFen
 			else
 			{
 				if(accessoryImage != null)
-					accessoryImage.SetBackgroundColor(i.IsSubItem ? subItemColor : defaultColor);
+					accessoryImage.SetBackgroundColor(menuItem.IsSubItem ? subItemColor : defaultColor);
 			}
 
-			return v;
+			return rowView;
 		}
 
 

@@ -79,9 +79,9 @@ namespace WelteFen.Helpers
 			email.PutExtra(Android.Content.Intent.ExtraText, Android.Text.Html.FromHtml(emailData.Body));
 
 			var uris = new Java.Util.ArrayList();
-			foreach (EmailAttachment x in emailData.Attachments)
+			foreach (EmailAttachment attachment in emailData.Attachments)
 			{
-				var file = new Java.IO.File(x.OriginalPath);
+				var file = new Java.IO.File(attachment.OriginalPath);
 				uris.Add(AndroidX.Core.Content.FileProvider.GetUriForFile((Activity)_uiProvider.CurrentContext, "com.melrivo.erpmobile.fileprovider", file));
 			}
 			email.AddFlags(ActivityFlags.GrantReadUriPermission);

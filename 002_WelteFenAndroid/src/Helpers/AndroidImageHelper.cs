@@ -71,10 +71,10 @@ namespace WelteFen.Helpers
             Bitmap output = Bitmap.CreateBitmap(wantedWidth, wantedHeight, Bitmap.Config.Argb8888);
             Canvas canvas = new Canvas(output);
 
-            Matrix m = new Matrix();
-            m.SetScale((float)wantedWidth / originalImage.Width, (float)wantedHeight / originalImage.Height);
+            Matrix scaleMatrix = new Matrix();
+            scaleMatrix.SetScale((float)wantedWidth / originalImage.Width, (float)wantedHeight / originalImage.Height);
 
-            canvas.DrawBitmap(originalImage, m, new Paint());
+            canvas.DrawBitmap(originalImage, scaleMatrix, new Paint());
 
             return output;
         }

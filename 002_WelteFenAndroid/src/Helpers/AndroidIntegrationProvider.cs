@@ -46,10 +46,10 @@ namespace WelteFen.Helpers
                 if (activity.CheckSelfPermission(Android.Manifest.Permission.ReadExternalStorage) != Permission.Granted || activity.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage) != Permission.Granted)
                 {
                     Android.Util.Log.Info("Evolutions", "Storage permissions has NOT been granted. Requesting permissions.");
-                    var req = new Random(DateTime.Now.Millisecond).Next();
-                    activity.RequestPermissions(req, activity.PERMISSIONS_READ_EXTERNAL_STORAGE, (item) =>
+                    var requestCode = new Random(DateTime.Now.Millisecond).Next();
+                    activity.RequestPermissions(requestCode, activity.PERMISSIONS_READ_EXTERNAL_STORAGE, (permissionResult) =>
                     {
-                        if (item.GrantResults[0] == Android.Content.PM.Permission.Granted)
+                        if (permissionResult.GrantResults[0] == Android.Content.PM.Permission.Granted)
                             DownloadFileWithCatch(Data, FileName, DropBox, downloadFolderPath);
                     });
                 }

@@ -211,7 +211,7 @@ namespace WelteFen.Helpers
                                 break;
                         }
 
-                        alert.SetPositiveButton(buttons[okIndex], (e, t) =>
+                        alert.SetPositiveButton(buttons[okIndex], (sender, args) =>
                         {
                             var result = new AlertResult { SelectedIndex = okIndex };
                             if (buttons.Length > 1 && result.SelectedIndex == cancelIndex)
@@ -237,11 +237,11 @@ namespace WelteFen.Helpers
 
                         if (buttons.Length > 1)
                         {
-                            alert.SetNegativeButton(buttons[cancelIndex], (e, t) =>
+                            alert.SetNegativeButton(buttons[cancelIndex], (sender, args) =>
                             {
-                                var r = new AlertResult { SelectedIndex = cancelIndex };
-                                r.Canceled = true;
-                                Action?.Invoke(this, r);
+                                var cancelResult = new AlertResult { SelectedIndex = cancelIndex };
+                                cancelResult.Canceled = true;
+                                Action?.Invoke(this, cancelResult);
                             });
                         }
 
@@ -359,8 +359,8 @@ namespace WelteFen.Helpers
                 {
                     if (CompletionAction != null)
                     {
-                        var v = int.Parse(data[0].ToString());
-                        CompletionAction(sender, new System.EventArgs(), v);
+                        var selectedValue = int.Parse(data[0].ToString());
+                        CompletionAction(sender, new System.EventArgs(), selectedValue);
                     }
                     _serviceBus.DeRegister(evHandler);
                 };

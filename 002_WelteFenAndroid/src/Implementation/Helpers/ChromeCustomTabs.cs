@@ -37,7 +37,7 @@ namespace WelteFen.Implementation.Helpers
             if (string.IsNullOrWhiteSpace(options.StartUrl)) throw new ArgumentException("Missing StartUrl", nameof(options));
             if (string.IsNullOrWhiteSpace(options.EndUrl)) throw new ArgumentException("Missing EndUrl", nameof(options));
 
-            var _tcs = new TaskCompletionSource<BrowserResult>();
+            var tcs = new TaskCompletionSource<BrowserResult>();
 
             _customTabs = new CustomTabsActivityManager(_context);
             _customTabs.NavigationEvent += (evt, extras) =>
@@ -61,7 +61,7 @@ namespace WelteFen.Implementation.Helpers
                 if (_context is AMFLoginActivity)
                     (_context as AMFLoginActivity).IsSigningIn = true;
                 CloseTab();
-                _tcs.SetResult(new BrowserResult
+                tcs.SetResult(new BrowserResult
                 {
                    Response = response,
                    ResultType =  BrowserResultType.Success
@@ -71,11 +71,11 @@ namespace WelteFen.Implementation.Helpers
             cancellationToken.Register(() =>
             {
                 AMFApplication.Mediator.ActivityMessageReceived -= callback;
-                _tcs.TrySetCanceled();
+                tcs.TrySetCanceled();
             });
             customTabsIntent.LaunchUrl(_context, Android.Net.Uri.Parse(options.StartUrl));
 
-            return _tcs.Task;
+            return tcs.Task;
         }
         public override void CloseTab()
         {

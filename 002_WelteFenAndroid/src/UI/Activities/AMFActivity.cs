@@ -238,37 +238,37 @@ namespace WelteFen.UI.Activities
                 }
 
 
-                var apiCall = await IocContainer.Current.AuthenticationClient.GetMobileUsersAsync(IocContainer.Current.SecurityControl.CurrentUser.AccessToken);
+                var mobileUsers = await IocContainer.Current.AuthenticationClient.GetMobileUsersAsync(IocContainer.Current.SecurityControl.CurrentUser.AccessToken);
                 string ticket = string.Empty;
-                for (int i = 0; i < apiCall.TotalCount; i++)
+                for (int i = 0; i < mobileUsers.TotalCount; i++)
                 {
-                    if ((IocContainer.Current.SecurityControl.CurrentUser.Email).Equals(apiCall.Items[i].EmailAddress))
+                    if ((IocContainer.Current.SecurityControl.CurrentUser.Email).Equals(mobileUsers.Items[i].EmailAddress))
                     {
-                        ticket = apiCall.Items[i].Ticket;
+                        ticket = mobileUsers.Items[i].Ticket;
                     }
                 }
 
                 if (!string.IsNullOrWhiteSpace(ticket))
                 {
                     // NETWORK CHECK 2 START
-                    var result2 = await IocContainer.Current.NetworkClient.LoginAsync(ticket, System.Threading.CancellationToken.None);
+                    var ticketLoginResult = await IocContainer.Current.NetworkClient.LoginAsync(ticket, System.Threading.CancellationToken.None);
 
                     string tokenEndpoint = string.Empty;
 
-                    if (!result2.Success)
+                    if (!ticketLoginResult.Success)
                     {
-                        string token = IocContainer.Current.AuthenticationClient.RefreshToken;
+                        string refreshToken = IocContainer.Current.AuthenticationClient.RefreshToken;
                         try
                         {
-                            using var httpClient2 = new System.Net.Http.HttpClient
+                            using var identityServerClient = new System.Net.Http.HttpClient
                             {
                                 BaseAddress = DorleNex.Shared.Network.ConnectionStrings.Current.IdentityServerUri
                             };
 
-                            httpClient2.DefaultRequestHeaders.Accept.Clear();
-                            httpClient2.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+                            identityServerClient.DefaultRequestHeaders.Accept.Clear();
+                            identityServerClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
                             // Get the token endpoint from the well-known configuration endpoint. 
-                            using System.Net.Http.HttpResponseMessage openIdConfigResponse = await httpClient2.GetAsync("/.well-known/openid-configuration");
+                            using System.Net.Http.HttpResponseMessage openIdConfigResponse = await identityServerClient.GetAsync("/.well-known/openid-configuration");
                             openIdConfigResponse.EnsureSuccessStatusCode();
                             tokenEndpoint = (string)Newtonsoft.Json.Linq.JObject.Parse(await openIdConfigResponse.Content.ReadAsStringAsync())["token_endpoint"];
                         }
@@ -286,27 +286,27 @@ namespace WelteFen.UI.Activities
                             Address = tokenEndpoint,
                             ClientId = IocContainer.Current.AuthenticationClient.ClientId,
                             ClientSecret = IocContainer.Current.AuthenticationClient.ClientSecret,
-                            RefreshToken = token
+                            RefreshToken = refreshToken
                         };
 
-                        IdentityModel.Client.TokenResponse identityLoginResult = await httpClient.RequestRefreshTokenAsync(req);
+                        IdentityModel.Client.TokenResponse refreshTokenResponse = await httpClient.RequestRefreshTokenAsync(req);
 
                         string accesstoken = string.Empty;
 
-                        if (identityLoginResult.AccessToken != null)
+                        if (refreshTokenResponse.AccessToken != null)
                         {
-                            accesstoken = identityLoginResult.AccessToken;
+                            accesstoken = refreshTokenResponse.AccessToken;
                         }
 
                         if (!string.IsNullOrWhiteSpace(accesstoken))
                         {
 
-                            var ApiAccessToken = await IocContainer.Current.AuthenticationClient.GetMobileUsersAsync(accesstoken);
-                            for (int i = 0; i < ApiAccessToken.TotalCount; i++)
+                            var refreshedMobileUsers = await IocContainer.Current.AuthenticationClient.GetMobileUsersAsync(accesstoken);
+                            for (int i = 0; i < refreshedMobileUsers.TotalCount; i++)
                             {
-                                if ((IocContainer.Current.SecurityControl.CurrentUser.Email).Equals(ApiAccessToken.Items[i].EmailAddress))
+                                if ((IocContainer.Current.SecurityControl.CurrentUser.Email).Equals(refreshedMobileUsers.Items[i].EmailAddress))
                                 {
-                                    ticket = ApiAccessToken.Items[i].Ticket;
+                                    ticket = refreshedMobileUsers.Items[i].Ticket;
                                 }
                             }
 
@@ -315,8 +315,8 @@ namespace WelteFen.UI.Activities
                             {
                                 IocContainer.Current.SecurityControl.CurrentUser.SecurityTicket = ticket;
                                 IocContainer.Current.SecurityControl.CurrentUser.AccessToken = accesstoken;
-                                IocContainer.Current.AuthenticationClient.IdToken = identityLoginResult.IdentityToken;
-                                IocContainer.Current.AuthenticationClient.RefreshToken = identityLoginResult.RefreshToken;
+                                IocContainer.Current.AuthenticationClient.IdToken = refreshTokenResponse.IdentityToken;
+                                IocContainer.Current.AuthenticationClient.RefreshToken = refreshTokenResponse.RefreshToken;
                                 AnswerWithTicket(handler);
                             }
                             else

@@ -100,10 +100,10 @@ namespace WelteFen.UI.Activities
                 _log.Log($@"AMFMainContentActivity.OnCreate() IocContainer.Current.SecurityControl.CurrentUser: {(IocContainer.Current.SecurityControl.CurrentUser==null ? "NOT SET" : IocContainer.Current.SecurityControl.CurrentUser.Email)}", LogLevel.VERBOSE);
                 if (IocContainer.Current.SecurityControl.CurrentUser == null)
                 {//If the user is null go back to the splash screen, clear backstack/history and return
-                    var LoginActivity = new Intent(this, typeof(AMFSplashActivity));
-                    LoginActivity.AddFlags(ActivityFlags.ClearTask | ActivityFlags.ClearTop | ActivityFlags.NewTask);
+                    var SplashIntent = new Intent(this, typeof(AMFSplashActivity));
+                    SplashIntent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.ClearTop | ActivityFlags.NewTask);
                     Finish();
-                    StartActivity(LoginActivity);
+                    StartActivity(SplashIntent);
                     return;
                 }
 
@@ -146,10 +146,10 @@ namespace WelteFen.UI.Activities
 
                     if (TopBar != null)
                     {
-                        var GreatPadding = (int)Resources.GetDimension(Resource.Dimension.EvoMobileHeaderPadding);
+                        var HeaderHeight = (int)Resources.GetDimension(Resource.Dimension.EvoMobileHeaderPadding);
 
                         var ViewParams = TopBar.LayoutParameters;
-                        ViewParams.Height = GreatPadding;
+                        ViewParams.Height = HeaderHeight;
 
                         TopBar.LayoutParameters = ViewParams;
                     }
@@ -180,15 +180,15 @@ namespace WelteFen.UI.Activities
                 AMFApp.Container.Get<IHistoryProvider>().Clear();
 
                 //Get default view from the menu controller
-                var View = (Fragment)AMFApp.Container.Get<IUIProvider>().MenuController.GetDefaultView();
+                var DefaultFragment = (Fragment)AMFApp.Container.Get<IUIProvider>().MenuController.GetDefaultView();
 
-                if (View == null)
+                if (DefaultFragment == null)
                 {
                     throw new Exception("Fragment not set");
                 }
 
                 //Set Content
-                this.SetContent(View);
+                this.SetContent(DefaultFragment);
 
                 if (IocContainer.Current.SecurityControl.CurrentUser == null)
                 {

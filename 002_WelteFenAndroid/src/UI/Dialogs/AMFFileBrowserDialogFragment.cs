@@ -35,7 +35,7 @@ namespace WelteFen.UI.Dialogs
 		{
 			base.OnCreateView(inflater, container, savedInstanceState);
 
-			Android.Views.View v = inflater.Inflate(Resource.Layout.FileBrowserDialog, container, false);
+			Android.Views.View view = inflater.Inflate(Resource.Layout.FileBrowserDialog, container, false);
 			m_FileBrowser = (AMFFileListFragment)FragmentManager.FindFragmentById(Resource.Id.slidingFragment);
 
 			if (m_FileBrowser != null)
@@ -44,7 +44,7 @@ namespace WelteFen.UI.Dialogs
 				m_FileBrowser.ViewModel.FileSelectionCompleted += HandleFileSelectionCompleted;
 			}
 
-			return v;
+			return view;
 		}
 
 		void HandleFileSelectionCompleted(object sender, string filePath, string fileName)
@@ -66,16 +66,16 @@ namespace WelteFen.UI.Dialogs
 
 		public override Dialog OnCreateDialog(Android.OS.Bundle savedInstanceState)
 		{
-			RelativeLayout l = new RelativeLayout(Activity);
-			l.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
+			RelativeLayout rootLayout = new RelativeLayout(Activity);
+			rootLayout.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
-			Dialog d = base.OnCreateDialog(savedInstanceState);
+			Dialog dialog = base.OnCreateDialog(savedInstanceState);
 
-			d.SetContentView(l);
-			d.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
-			d.SetTitle(m_Title);
+			dialog.SetContentView(rootLayout);
+			dialog.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
+			dialog.SetTitle(m_Title);
 
-			return d;
+			return dialog;
 		}
 
 		public override void OnCancel(Android.Content.IDialogInterface dialog)
@@ -90,9 +90,9 @@ namespace WelteFen.UI.Dialogs
 			{
 				AMFFileBrowserDialogFragment fileDialog = new AMFFileBrowserDialogFragment(title, mode, fileTypes, fileName);
 				fileDialog.RetainInstance = false;
-				fileDialog.FileSelectionCompleted += delegate (object sender, string filePath, string file)
+				fileDialog.FileSelectionCompleted += delegate (object sender, string filePath, string fileName)
 				{
-					itemSelectedCallBack(filePath, file);
+					itemSelectedCallBack(filePath, fileName);
 					fileDialog.Dismiss();
 				};
 

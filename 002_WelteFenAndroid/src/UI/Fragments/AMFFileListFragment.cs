@@ -121,8 +121,8 @@ namespace WelteFen.UI.Fragments
 				var item = ((AMFFileListAdapter)ListAdapter).FileAtPostion(e.Position);
 				if (item != null && !item.Name.StartsWith("."))
 				{
-					var dp = new PopupMenu(Activity, e.View);
-					dp.MenuItemClick += (sender2, e2) =>
+					var popupMenu = new PopupMenu(Activity, e.View);
+					popupMenu.MenuItemClick += (sender2, e2) =>
 						{
 							switch (e2.Item.ItemId)
 							{
@@ -136,30 +136,30 @@ namespace WelteFen.UI.Fragments
 
 					int groupId = 0;
 					int order = 0;
-					dp.Menu.Add(
+					popupMenu.Menu.Add(
 						groupId,
 						kMenuIdDelete,
 						order++,
 						"Delete"
 					);
-					dp.Show();
+					popupMenu.Show();
 				}
 			};
 
-			var b = View.FindViewById<Button>(Resource.Id.selectButton);
-			if (b != null)
+			var selectButton = View.FindViewById<Button>(Resource.Id.selectButton);
+			if (selectButton != null)
 			{
 				if (ViewModel.BrowseMode != FileBrowserMode.Save || ViewModel.Mode != FileSelectionMode.Single)
 				{
 
-					b.Visibility = ViewStates.Visible;
+					selectButton.Visibility = ViewStates.Visible;
 					SetEditMode(false);
 				}
 				else
 				{
-					b.Visibility = ViewStates.Visible;
-					b.Text = "SAVE";
-					b.Click += HandleSaveClick;
+					selectButton.Visibility = ViewStates.Visible;
+					selectButton.Text = "SAVE";
+					selectButton.Click += HandleSaveClick;
 				}
 			}
 		}
@@ -169,12 +169,12 @@ namespace WelteFen.UI.Fragments
 			base.OnCreateView(inflater, container, savedInstanceState);
 			var view = inflater.Inflate(Resource.Layout.fileListView, container, false);
 
-			var b = view.FindViewById<Button>(Resource.Id.createFolderButton);
+			var createFolderButton = view.FindViewById<Button>(Resource.Id.createFolderButton);
 			mPathTextView = view.FindViewById<TextView>(Resource.Id.pathTextView);
 
-			if (b != null)
+			if (createFolderButton != null)
 			{
-				b.Click += (sender, e) =>
+				createFolderButton.Click += (sender, e) =>
 				{
 					ViewModel.CreateFolder(ViewModel.CurrentPath, (result) =>
 					{

@@ -113,13 +113,13 @@ namespace WelteFen.UI.Fragments
 
                 if ((int)Build.VERSION.SdkInt >= 19)
                 {
-                    var foo = View.FindViewById<FrameLayout>(Resource.Id.divider);
+                    var divider = View.FindViewById<FrameLayout>(Resource.Id.divider);
 
-                    foo.Do(x =>
+                    divider.Do(x =>
                     {
-                        var hu = (int)Resources.GetDimension(Resource.Dimension.DisplayBuffer);
+                        var bufferHeight = (int)Resources.GetDimension(Resource.Dimension.DisplayBuffer);
                         var layoutParameters = x.LayoutParameters;
-                        layoutParameters.Height = hu;
+                        layoutParameters.Height = bufferHeight;
                         x.LayoutParameters = layoutParameters;
                     });
                 }
@@ -132,12 +132,12 @@ namespace WelteFen.UI.Fragments
 
                 ListAdapter = new AMFMoreListAdapter(Activity);
 
-                var foo2 = ListView;
+                var listView = ListView;
 
-                foo2.SetBackgroundResource(WelteFen.Resource.Color.more_list_background);
-                foo2.ChoiceMode = ChoiceMode.Single;
-                foo2.CacheColorHint = Color.Transparent;
-                foo2.LongClickable = true;
+                listView.SetBackgroundResource(WelteFen.Resource.Color.more_list_background);
+                listView.ChoiceMode = ChoiceMode.Single;
+                listView.CacheColorHint = Color.Transparent;
+                listView.LongClickable = true;
 
                 ViewModel.MenuUpdated += new EventHandler(MenuUpdated);
                 ViewModel.BadgesUpdated += new EventHandler(HandleBadgesUpdated);
@@ -158,7 +158,7 @@ namespace WelteFen.UI.Fragments
                     Crashes.TrackError(ex, attributes);
                 }
 
-                foo2.ItemClick += (object sender, AdapterView.ItemClickEventArgs e) => {
+                listView.ItemClick += (object sender, AdapterView.ItemClickEventArgs e) => {
                     var item = AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.MenuItems[e.Position];
 
                     try
@@ -330,8 +330,8 @@ namespace WelteFen.UI.Fragments
             try
             {
                 IocContainer.Current.LogProvider.Log(nameof(AMFMoreFragment) + "." + nameof(GetDefaultView) + "() : Start");
-                var lvm = ViewModel.GetDefaultView<AMFWebViewFragment>();
-                if (lvm == null)
+                var defaultView = ViewModel.GetDefaultView<AMFWebViewFragment>();
+                if (defaultView == null)
                 {
                     IocContainer.Current.LogProvider.Log(nameof(AMFMoreFragment) + "." + nameof(GetDefaultView) + "() : IsNull:true");
                 }
@@ -339,7 +339,7 @@ namespace WelteFen.UI.Fragments
                 {
                     IocContainer.Current.LogProvider.Log(nameof(AMFMoreFragment) + "." + nameof(GetDefaultView) + "() : IsNull:false");
                 }
-                return lvm;
+                return defaultView;
             }
             finally
             {
@@ -352,11 +352,11 @@ namespace WelteFen.UI.Fragments
             IocContainer.Current.LogProvider.Log(nameof(AMFMoreFragment) + "." + nameof(SetCurrentItem) + "() : Start");
                 try
                 { 
-                    var String = AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.GetMenuItem(lastItemPath);
+                    var menuItem = AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.GetMenuItem(lastItemPath);
                     
-                    if (String != null)
+                    if (menuItem != null)
                     {
-                        SelectItem(String, updateContext);
+                        SelectItem(menuItem, updateContext);
                     }
                 }
                 catch (Exception ex)
