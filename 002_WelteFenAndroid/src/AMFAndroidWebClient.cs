@@ -73,8 +73,7 @@ namespace WelteFen
 				// this is a built in page in the app, it could be the loader page
 				if (url.Contains("?failed"))
 				{
-					var msg = "Network Error";
-					view.EvaluateJavascript(StandardFunctions.Javascript.SetStatus(msg));
+					view.EvaluateJavascript(StandardFunctions.Javascript.SetStatus("Network Error"));
 					view.EvaluateJavascript(StandardFunctions.Javascript.SetImageVisibility(true));
 				}
 				else

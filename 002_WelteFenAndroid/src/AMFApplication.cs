@@ -45,10 +45,10 @@ namespace WelteFen
 				Log.Debug("EvoMobile", "AMFApplication.OnCreate() : Start");
 				base.OnCreate();
 
-				if ((int)Build.VERSION.SdkInt >= 19)
+				if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
 				{
 					WebView.SetWebContentsDebuggingEnabled((ApplicationInfo.Flags & ApplicationInfoFlags.Debuggable) != 0);
-					if ((int)Build.VERSION.SdkInt > 21)
+					if (Build.VERSION.SdkInt > BuildVersionCodes.Lollipop)
 					{
 						CookieManager.Instance.Flush();
 					}

@@ -397,7 +397,6 @@ namespace WelteFen
 		{
 			TimeSpan startTimeSpan = TimeSpan.Zero;
 			TimeSpan periodTimeSpan = TimeSpan.FromMinutes(1);
-			var tempAccessToken = accessToken;
 			timer?.Dispose();
 			timer = new Timer((e) =>
 			{
@@ -408,7 +407,7 @@ namespace WelteFen
 				}
 				else
 				{
-					var userInfo = oidcClient.GetUserInfoAsync(tempAccessToken).Result;
+					var userInfo = oidcClient.GetUserInfoAsync(accessToken).Result;
 					var claimTypes = new List<string>();
 					if (userInfo.Claims != null)
 					{

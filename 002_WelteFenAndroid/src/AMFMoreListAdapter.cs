@@ -11,7 +11,6 @@ using DorleNex.AndroidControls;
 using DorleNex.Shared.Models;
 using DorleNex.Shared.Providers;
 using DorleNex.Shared.UI;
-using DorleNex.Shared.ViewModels.Core;
 using AndroidX.Core.Content;
 
 namespace WelteFen
@@ -39,7 +38,7 @@ namespace WelteFen
             IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.UpdateSelectedItem() : Start", DorleNex.Shared.Logging.LogLevel.Trace);
 			try
 			{
-				((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).UpdateSelectedItem(item);
+				AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.UpdateSelectedItem(item);
 			}
 			finally
 			{
@@ -61,7 +60,7 @@ namespace WelteFen
 
 		public override View GetView(int position, View convertView, ViewGroup parent)
 		{
-			AMFMenuItem menuItem = ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems[position];
+			AMFMenuItem menuItem = AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.MenuItems[position];
 			
 			LinearLayout rowView;
 			if(menuItem.ItemType == AMFMenuItemType.Title)
@@ -258,7 +257,7 @@ namespace WelteFen
 
 				ImageView accessoryView = sender as ImageView;
 				var index = accessoryView.Tag;
-				AMFMenuItem item = ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems[int.Parse(index.ToString())];
+				AMFMenuItem item = AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.MenuItems[int.Parse(index.ToString())];
 				if (item != null && item is AMFMenuInstanceContentItem)
 				{
 					((AMFMenuInstanceContentItem)item).IsExpanded = !((AMFMenuInstanceContentItem)item).IsExpanded;
@@ -275,9 +274,9 @@ namespace WelteFen
 		{
 			get
 			{
-				if(((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel) != null)
+				if(AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel != null)
 				{
-					return ((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).MenuItems.Count;
+					return AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.MenuItems.Count;
 				}
 				return 0;
 			}
@@ -288,7 +287,7 @@ namespace WelteFen
             IocContainer.Current.LogProvider.Log("AMFMoreListAdapter.RefreshMenu() : Start", DorleNex.Shared.Logging.LogLevel.Trace);
 			try
 			{
-				((SharedMenuViewModel)AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel).RefreshViewModelWithMenuData();
+				AMFApp.Container.Get<IUIProvider>().MenuController.ViewModel.RefreshViewModelWithMenuData();
 			}
 			finally
 			{

@@ -10,7 +10,7 @@ public static class WebViewExtensions
             javascript = $"javascript:{javascript}";
         }
 
-        if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.Kitkat)
+        if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
         {
             view.EvaluateJavascript(javascript, null);
         }

@@ -39,7 +39,7 @@ namespace WelteFen.Helpers
             var downloadFolderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "/Public";
 
             var version = Convert.ToInt16(Build.VERSION.Sdk);
-            if (version >= 23) // Android 6.0
+            if (version >= (int)BuildVersionCodes.M) // Android 6.0
             {
                 var activity = (AMFActivity)AMFApp.Container.Get<IUIProvider>().CurrentContext;
 
@@ -92,7 +92,7 @@ namespace WelteFen.Helpers
 
             using (FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))
             {
-                fs.Write(Data.ToArray(), 0, ((MemoryStream)Data).ToArray().Length);
+                fs.Write(Data.ToArray(), 0, Data.ToArray().Length);
             }
 
             //write bytes to file and open

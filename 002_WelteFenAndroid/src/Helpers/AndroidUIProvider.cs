@@ -225,7 +225,7 @@ namespace WelteFen.Helpers
                                     case NativeAlertType.CapturePlainText:
                                     case NativeAlertType.CaptureSecretText:
                                         var rtnValues = new List<string>();
-                                        rtnValues.Add(((TextView)edtText).Text);
+                                        rtnValues.Add(edtText.Text);
                                         result.Values = rtnValues.ToArray();
                                         break;
                                 }

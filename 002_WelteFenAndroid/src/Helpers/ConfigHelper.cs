@@ -27,7 +27,7 @@ namespace WelteFen.Helpers
                 ImageHelper.ColorSet = ImageSetColor.White;
 
                 AMFApp.Container = new AndroidSimpleInjectorContainer();
-                IocContainer.Current.NewContainer = AMFApp.Container as DorleNex.Shared.Bootstrapping.IContainer;
+                IocContainer.Current.NewContainer = AMFApp.Container;
 
                 IocContainer.Current.LogProvider.Log("ConfigHelper.SetupAndroidContainer() : Providers Registered", LogLevel.Debug);
 

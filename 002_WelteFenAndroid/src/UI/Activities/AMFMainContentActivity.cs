@@ -125,7 +125,7 @@ namespace WelteFen.UI.Activities
                 }
                 SetMenuFragment(m_MenuFragment);
 
-                AMFApp.Container.Get<IUIProvider>().MenuController = (DorleNex.Shared.Interfaces.Menu.IAMFMenuController)m_MenuFragment;
+                AMFApp.Container.Get<IUIProvider>().MenuController = m_MenuFragment;
 
                 //Setup the Menu Toggle button
                 FindViewById(Resource.Id.MainContent_Header_ToggleButton).Click += delegate
@@ -140,7 +140,7 @@ namespace WelteFen.UI.Activities
                         }
                 };
 
-                if ((int)Build.VERSION.SdkInt >= 19)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
                 {//Kit-Kat or higher
                     var TopBar = FindViewById<FrameLayout>(Resource.Id.MainContent_Header_HeaderContainerFL);
 

@@ -111,7 +111,7 @@ namespace WelteFen.UI.Fragments
 
                 View.FindViewById<TextView>(WelteFen.Resource.Id.more_list_title).Do(x => { x.Text = m_ViewModel.Title; });
 
-                if ((int)Build.VERSION.SdkInt >= 19)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
                 {
                     var divider = View.FindViewById<FrameLayout>(Resource.Id.divider);
 
